@@ -727,7 +727,7 @@ internal unsafe partial class Module1
 	/// Return Type: void
 	///p: BroadcastTrackBegin_Fingerprint_Event*
 	internal static unsafe void ForwardFingerprintTrackBegin(CRippingThread* @this, BroadcastTrackBegin_Fingerprint_Event* p) {
-        dlj((CRipperBase*)((nint)@this + 72), p);
+        OnFingerprintTrackBegin((CRipperBase*)((nint)@this + 72), p);
 	}
 	
 	/// Return Type: int
@@ -777,7 +777,7 @@ internal unsafe partial class Module1
 	/// Return Type: void
 	///p: BroadcastTrackEnd_Fingerprint_Event*
 	internal static unsafe void ForwardFingerprintTrackEnd(CRippingThread* @this, BroadcastTrackEnd_Fingerprint_Event* p) {
-        dll((CRipperBase*)((nint)@this + 72), p);
+        OnTrackEnd((CRipperBase*)((nint)@this + 72), (BroadcastTrackEndEvent*)p);
 	}
 	
 	/// Return Type: void

@@ -563,7 +563,7 @@ internal partial class Module1
     continuousTrackEndInfo.serverId = *(int*) ((IntPtr) @params + 4);
     continuousTrackEndInfo.source = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 44)));
     continuousTrackEndInfo.stationName = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 8)));
-    continuousTrackEndInfo.streamType = (AutoRip.ContinuousTrackEndInfo.StreamType) *(int*) @params;
+    continuousTrackEndInfo.streamType = (AutoRip.ContinuousTrackEndInfo.StreamType) (*(int*) @params);
     continuousTrackEndInfo.streamuid = new string(Module1.eew((ATL.ah*) streamUID));
     continuousTrackEndInfo.year = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 40)));
     Module1.dgf((li*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
@@ -848,6 +848,6 @@ internal partial class Module1
     // The tag text is a narrow std::string at +40 of TrackChange. Artist is at +0 and title at +4.
     std.cj* text = (std.cj*) ((IntPtr) track + 40);
     sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) text + 20) ? (sbyte*) *(int*) text : (sbyte*) text;
-    Module1.dha((lt*) ((IntPtr) e + 4)).track_DownloadStarted(new string(Module1.eew((ATL.ah*) track)), new string(Module1.eew((ATL.ah*) ((IntPtr) track + 4))), new string(pstr));
+    Module1.GetBusinessLogic((lt*) ((IntPtr) e + 4)).track_DownloadStarted(new string(Module1.eew((ATL.ah*) track)), new string(Module1.eew((ATL.ah*) ((IntPtr) track + 4))), new string(pstr));
   }
 }

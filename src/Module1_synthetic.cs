@@ -126,27 +126,27 @@ internal partial class Module1
     }
     internal static unsafe void cpv(
                                    CObserver* observer,
-                                   int iBitrate)
+                                   uint iBitrate)
     {
-        *(int*)((byte*)observer + 248) = iBitrate;
+        *(int*)((byte*)observer + 248) = (int)iBitrate;
     }
     internal static unsafe void cpw(
                                    CObserver* observer,
-                                   int iBitrate)
+                                   uint iBitrate)
     {
-        *(int*)((byte*)observer + 252) = iBitrate;
+        *(int*)((byte*)observer + 252) = (int)iBitrate;
     }
     internal static unsafe void cpx(
                                    CObserver* observer,
-                                   int iBitrate)
+                                   uint iBitrate)
     {
-        *(int*)((byte*)observer + 256) = iBitrate;
+        *(int*)((byte*)observer + 256) = (int)iBitrate;
     }
     internal static unsafe void cpy(
                                    CObserver* observer,
-                                   int iBitrate)
+                                   uint iBitrate)
     {
-        *(int*)((byte*)observer + 260) = iBitrate;
+        *(int*)((byte*)observer + 260) = (int)iBitrate;
     }
     /// <summary>
     /// The byte at offset 264 is the same flag cqa reads. Any nonzero byte reads back as true.

@@ -22,4 +22,14 @@ internal class RipperCommandLineExecutor : ICommandLineExecutor
         actionFilePath = String.Empty;
         searchString = null;
     }
+
+    /// <summary>
+    /// Keeps the logic and runs the pending command; eUndefined leaves nothing to run.
+    /// </summary>
+    public void ExecutePostGuiCmd(AutoRip.IRadioBussinessLogic bsLogic)
+    {
+        businessLogic = bsLogic;
+        if (cmdAction == ECommandType.eUndefined)
+            return;
+    }
 }

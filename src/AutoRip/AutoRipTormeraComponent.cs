@@ -36,6 +36,17 @@ namespace AutoRip
             ManagedInterfaces.IComponentThreadSafeOperations ret = null;
             return ret;
         }
+        /// <summary>
+        /// The host hands in its interfaces once; the bridge is made over the host's radio logic.
+        /// </summary>
+        public virtual void initialize(ManagedInterfaces.ITormeraInterfaces interfaces)
+        {
+            tormeraInterfacesProvider = interfaces;
+            bussinessLogic = tormeraInterfacesProvider.getRadioBussinessLogic();
+            radioBussinessLogic = new RadioBussinessLogic(tormeraInterfacesProvider);
+        }
+        public virtual void tormeraIsOperational() { StartOperations(); }
+        public virtual void tormeraIsClosing() { StopOperations(); }
         public IRadioBussinessLogic GetBussinessLogic()
         {
             return bussinessLogic;

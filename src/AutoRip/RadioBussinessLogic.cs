@@ -30,7 +30,44 @@ namespace AutoRip
         private CRadioRipManager* m_pSocialRadioRipManager;
         private int wishHuntingSessionID;
 
+        /// <summary>
+        /// Makes the native parts, each holding its gcroot handles, and hands this bridge and a rip
+        /// manager over the ripping thread context to the host's radio logic.
+        /// </summary>
+        public RadioBussinessLogic(ManagedInterfaces.ITormeraInterfaces tormeraInterfaces)
+        {
+            _tormeraInterfaces = tormeraInterfaces;
+            _bsLogic = tormeraInterfaces.getRadioBussinessLogic();
+            _dataModel = _bsLogic.DataModel;
+            featuresValidator = tormeraInterfaces.getFeaturesValidator();
+
+            m_pRipperDlg = (CRipPage*)Module1.@new((uint)sizeof(CRipPage));
+            Module1.cmg(Module1.cmh((ha*)((IntPtr)m_pRipperDlg + 592)), this);
+            Module1.ddi(Module1.ddj((ky*)((IntPtr)m_pRipperDlg + 596)), _dataModel);
+
+            m_pSocialRadioRipManager = (CRadioRipManager*)Module1.@new((uint)sizeof(CRadioRipManager));
+            Module1.cmg(Module1.cmh((ha*)((IntPtr)m_pSocialRadioRipManager + 4)), this);
+            Module1.cwa((ju*)((IntPtr)m_pSocialRadioRipManager + 40));
+            Module1.cwa((ju*)((IntPtr)m_pSocialRadioRipManager + 44));
+            Module1.cvf(m_pSocialRadioRipManager);
+
+            pReporter = (CReporter*)Module1.@new((uint)sizeof(CReporter));
+            pObserver = (CObserver*)Module1.@new((uint)sizeof(CObserver));
+
+            pRipContext = (CRippingThreadContextImpl*)Module1.@new((uint)sizeof(CRippingThreadContextImpl));
+            Module1.dgl(Module1.dgn((lj*)((IntPtr)pRipContext + 4)), new RippingContextConfig());
+            Module1.dgh(Module1.dgj((li*)((IntPtr)pRipContext + 8)), _bsLogic);
+
+            _bsLogic.ManagedRadioBussinessLogic = this;
+            _bsLogic.RipManagerWrapper = new RipManagerWrapper(pTormeraManager, (IRippingThreadContext*)pRipContext, _bsLogic, null);
+        }
+
         public CRipPage* GetRipPage() { return m_pRipperDlg; }
+        /// <summary>
+        /// The reporter starts once the host is operational.
+        /// </summary>
+        public virtual void OnTormeraIsOperational() { StartReporter(); }
+        public virtual void OnTormeraIsClosing() { StopAllRipping(); StopReporter(); }
         /// <summary>
         /// Social radio downloads stop first, then station ripping and wish hunting, and the rip
         /// page is notified last.
@@ -167,6 +204,16 @@ namespace AutoRip
             // social radios as checked.
             bool state = bStarted && Module1.elg();
             _dataModel.IsSocialRadiosChecked = state;            
+        }
+        public virtual void OnSocialRadioUpdateFinished()
+        {
+            Debug.Assert(_bsLogic != null);
+            _bsLogic.OnSocialRadioUpdateFinished();
+        }
+        public virtual void OnSocialRadioDownloadedBytes(long bytes)
+        {
+            Debug.Assert(_bsLogic != null);
+            _bsLogic.OnSocialRadioDownloadedBytes(bytes);
         }
         public virtual void OnSocialRadioTrackEnded(ISocialRadioTrack track)
         {
