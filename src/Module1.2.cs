@@ -16,7 +16,7 @@ internal unsafe partial class Module1
         // to the characters. Below 16, the characters sit inline at offset 40 itself. Reading the
         // wrong form would pass garbage to new string.
         if (16u <= *(uint*)((nint)pathString + 20)) {
-            pathChars = *(sbyte**)pathString;
+            pathChars = (sbyte*)*(uint*)pathString;
         }
         else {
             pathChars = (sbyte*)pathString;

@@ -65,7 +65,7 @@ internal unsafe partial class Module1
     {
         *(int*)((byte*)manager + 64) = 0;
         while (*(int*)((byte*)manager + 60) != 0)
-            cvu(manager, *(int*)(*(byte**)((byte*)manager + 52) + 8));
+            cvu(manager, ((int*)*(int*)((byte*)manager + 52))[2]);
     }
 
     /// <summary>
