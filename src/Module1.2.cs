@@ -72,17 +72,17 @@ internal unsafe partial class Module1
         // The cursor at offset 60 persists between calls. A null cursor restarts from the list
         // head at offset 4. After the last node the cursor becomes null again: that call returns
         // false, and the next call starts over from the head.
-        __POSITION** pos = (__POSITION**)((nint)m_ + 60);
-        if (*pos == null) {
-            __POSITION* head = *(__POSITION**)((nint)m_ + 4);
+        uint* pos = (uint*)((nint)m_ + 60);
+        if (*pos == 0) {
+            uint head = *(uint*)((nint)m_ + 4);
             *pos = head;
         }
-        if (*pos != null) {
+        if (*pos != 0) {
             CStringList.CNode* pNode = (CStringList.CNode*)*pos;
             if (pNode == null) {
                 AfxThrowInvalidArgException();
             }
-            *pos = *(__POSITION**)pNode;
+            *pos = *(uint*)pNode;
             ATL.af* value = (ATL.af*)((nint)pNode + 8);
             edo(mirror, value);
             ret = true;
@@ -140,7 +140,7 @@ internal unsafe partial class Module1
 	
 	/// Return Type: DWORD
 	internal static unsafe uint GetServerIp(CRipperBase* that) {
-        uint ret = ert(*(CServerInfo**)((nint)that + 256));
+        uint ret = ert((CServerInfo*)*(uint*)((nint)that + 256));
         return ret;
 	}
 	
@@ -152,7 +152,7 @@ internal unsafe partial class Module1
 	
 	/// Return Type: CServerInfo*
 	internal static unsafe CServerInfo* GetServerInfo(CRipperBase* that) {
-        CServerInfo* ret = *(CServerInfo**)((nint)that + 256);
+        CServerInfo* ret = (CServerInfo*)*(uint*)((nint)that + 256);
         return ret;
 	}
 	
@@ -658,7 +658,7 @@ internal unsafe partial class Module1
         // Stream type 2 uses esj with a threshold of 15. Every other stream type starts at 30,
         // which esi receives by pointer and may change.
         if (*(int*)stType == 2) {
-            retQlty = esj((CRTMP3Stream*)mp3Stream, ui1, ui1);
+            retQlty = esj((CRTMP3Stream*)mp3Stream, ui1, ui2);
             *silenceQualityThresholdLevel = 15;
         }
         else {
