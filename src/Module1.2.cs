@@ -327,8 +327,8 @@ internal unsafe partial class Module1
 		// linking it through its own offset 8. The count at offset 12 drops by one. When the count
 		// reaches zero, the map is passed to dmn.
 		edq((ATL.af*)pSource);
-        *(ll.CAssoc**)((nint)pSource + 8) = *(ll.CAssoc**)((nint)@this + 16);
-        *(ll.CAssoc**)((nint)@this + 16) = pSource;
+        *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
+        *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
         if (*(int*)((nint)@this + 12) == 0) {
             dmn(@this);
@@ -818,8 +818,8 @@ internal unsafe partial class Module1
 		// Same free-list push as the other FreeAssoc overloads. When the count reaches zero, the
 		// map is passed to dqq instead.
 		edq((ATL.af*)pSource);
-        *(lu.CAssoc**)((nint)pSource + 8) = *(lu.CAssoc**)((nint)@this + 16);
-        *(lu.CAssoc**)((nint)@this + 16) = pSource;
+        *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
+        *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
         if (*(int*)((nint)@this + 12) == 0) {
             dqq(@this);
@@ -831,8 +831,8 @@ internal unsafe partial class Module1
 	internal static unsafe void FreeAssoc(lv* @this, lv.CAssoc* pSource) {
         // Same free-list push. When the count reaches zero, the map is passed to dqu.
         edq((ATL.af*)pSource);
-        *(lv.CAssoc**)((nint)pSource + 8) = *(lv.CAssoc**)((nint)@this + 16);
-        *(lv.CAssoc**)((nint)@this + 16) = pSource;
+        *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
+        *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
         if (*(int*)((nint)@this + 12) == 0) {
             dqu(@this);
