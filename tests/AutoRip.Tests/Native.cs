@@ -38,6 +38,13 @@ static unsafe class Native
         return (T*)(IntPtr)read.Invoke(null, new[] { owner });
     }
 
+    public static byte[] Bytes(void* p, int count)
+    {
+        var bytes = new byte[count];
+        System.Runtime.InteropServices.Marshal.Copy((IntPtr)p, bytes, 0, count);
+        return bytes;
+    }
+
     public static int Int(void* p, int offset) => *(int*)((byte*)p + offset);
 
     public static void SetInt(void* p, int offset, int value) => *(int*)((byte*)p + offset) = value;
