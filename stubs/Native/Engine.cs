@@ -3,8 +3,8 @@
 // context as the engine does. Ripper: server info at 256, thread context at 284, request number
 // at 288. Radio rip manager: running flag at 64, download list at 48 (head 52, tail 56, count
 // 60; nodes: next, previous, download id). Reporter: running flag at 84. Observer: event at 228,
-// signaled while it runs. Decoder manager: device at 0, paused at 4, buffers played at 8.
-// MP3 stream: quality at 0, bitrate at 4, sample rate at 8.
+// signaled while it runs, restarts counted at 232. Decoder manager: device at 0, paused at 4,
+// buffers played at 8. MP3 stream: quality at 0, bitrate at 4, sample rate at 8.
 internal unsafe partial class Module1
 {
     internal static int pendingCutStatistics, uploadedCutStatistics, engineLastError;
@@ -103,6 +103,7 @@ internal unsafe partial class Module1
             *handle = CreateEventW(false);
         ResetEvent(*handle);
         SetEvent(*handle);
+        (*(int*)((byte*)observer + 232))++;
     }
 
     internal static void cpn(CObserver* observer) => ResetEvent(*(int*)((byte*)observer + 228));

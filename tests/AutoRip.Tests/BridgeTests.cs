@@ -110,12 +110,12 @@ public unsafe class BridgeTests
         bridge.UpdateWishObserverBitrates(64, 320, -1, 256, true);
         Assert.Equal(new[] { 64, 320, -1, 256 }, new[] { Native.Int(observer, 248), Native.Int(observer, 252), Native.Int(observer, 256), Native.Int(observer, 260) });
         Assert.True(Module1.cqa(observer));
-        Assert.False(Module1.cpm(observer));
+        Assert.Equal(0, Native.Int(observer, 232));
 
         Module1.cpk(observer);
         bridge.UpdateWishObserverBitrates(64, 320, 48, 256, false);
         Assert.False(Module1.cqa(observer));
-        Assert.True(Module1.cpm(observer));
+        Assert.Equal(2, Native.Int(observer, 232));
     }
 
     [Fact]
