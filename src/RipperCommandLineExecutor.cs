@@ -24,12 +24,10 @@ internal class RipperCommandLineExecutor : ICommandLineExecutor
     }
 
     /// <summary>
-    /// Keeps the logic and runs the pending command; eUndefined leaves nothing to run.
+    /// Keeps the logic for the pending command; eUndefined, the only command there is, runs nothing.
     /// </summary>
     public void ExecutePostGuiCmd(AutoRip.IRadioBussinessLogic bsLogic)
     {
         businessLogic = bsLogic;
-        if (cmdAction == ECommandType.eUndefined)
-            return;
     }
 }

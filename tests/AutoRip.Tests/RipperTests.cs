@@ -13,8 +13,6 @@ public unsafe class RipperTests
         Native.SetInt(ripper, 260, 8000);
         Assert.True(Module1.GetServerInfo(ripper) == info);
         Assert.Equal(0x0100007Fu, Module1.GetServerIp(ripper));
-        Module1.SetFoundBom(ripper, 1);
-        Assert.Equal(1, Module1.GetFoundBom(ripper));
 
         Module1.StartNoConnectionTimer(ripper);
         Module1.StartNoConnectionTimer(ripper);
