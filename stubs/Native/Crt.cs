@@ -24,12 +24,15 @@ internal unsafe partial class Module1
         heapBase = heapTop = (byte*)p;
     }
 
+    // The size a block takes: new and delete must agree on it, since freed blocks are kept by size.
+    private static uint BlockSize(uint size) => (Math.Max(size, 1u) + 7u) & ~7u;
+
     /// <summary>
     /// Blocks are 8-byte aligned and come back zeroed; a freed block is reused for the same size.
     /// </summary>
     internal static void* @new(uint size)
     {
-        uint rounded = (Math.Max(size, 1u) + 7u) & ~7u;
+        uint rounded = BlockSize(size);
         lock (heapLock)
         {
             if (heapBase == null)
@@ -54,7 +57,7 @@ internal unsafe partial class Module1
     {
         if (block == null)
             return;
-        uint rounded = (Math.Max(size, 1u) + 7u) & ~7u;
+        uint rounded = BlockSize(size);
         lock (heapLock)
         {
             Stack<IntPtr> reuse;

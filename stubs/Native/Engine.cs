@@ -28,12 +28,7 @@ internal unsafe partial class Module1
 
     internal static ushort dou(CRippingThread* thread, int quality) => (ushort)quality;
 
-    internal static int esi(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate, int* silenceQualityThresholdLevel)
-    {
-        *bitrate = *(uint*)((byte*)stream + 4);
-        *sampleRate = *(uint*)((byte*)stream + 8);
-        return *(int*)stream;
-    }
+    internal static int esi(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate, int* silenceQualityThresholdLevel) => esj(stream, bitrate, sampleRate);
 
     internal static int esj(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate)
     {
