@@ -70,10 +70,13 @@ internal unsafe partial class Module1
 	internal static unsafe bool GetNextCutName(CCutTrackDataInfo* m_, ATL.af* mirror) {
         bool ret;
         // The cursor at offset 60 persists between calls. A null cursor restarts from the list
-        // head at offset 4. After the last node the cursor becomes null again: that call returns
-        // false, and the next call starts over from the head.
+        // head at offset 4. After the last node the cursor becomes -1: the next call returns
+        // false and nulls it, and the call after that starts over from the head.
         uint* pos = (uint*)((nint)m_ + 60);
-        if (*pos == 0) {
+        if (*pos == uint.MaxValue) {
+            *pos = 0;
+        }
+        else if (*pos == 0) {
             uint head = *(uint*)((nint)m_ + 4);
             *pos = head;
         }
@@ -82,7 +85,7 @@ internal unsafe partial class Module1
             if (pNode == null) {
                 AfxThrowInvalidArgException();
             }
-            *pos = *(uint*)pNode;
+            *pos = *(uint*)pNode != 0 ? *(uint*)pNode : uint.MaxValue;
             ATL.af* value = (ATL.af*)((nint)pNode + 8);
             edo(mirror, value);
             ret = true;
@@ -220,10 +223,10 @@ internal unsafe partial class Module1
 	
 	/// Return Type: void
 	internal static unsafe void StopNoConnectionTimer(CRipperBase* that) {
-        // The stored id is reset to 0 so that a later StartNoConnectionTimer can arm the timer
-        // again. Stopping twice is harmless.
+        // The timer is killed by the stored id, and the id is reset to 0 so that a later
+        // StartNoConnectionTimer can arm the timer again. Stopping twice is harmless.
         if (0 != *(int*)((nint)that + 248)) {
-            KillTimer(null, 101u);
+            KillTimer(null, *(uint*)((nint)that + 248));
             *(int*)((nint)that + 248) = 0;
         }
 	}

@@ -19,6 +19,7 @@ internal unsafe partial class Module1
     internal static readonly HashSet<uint> timers = new HashSet<uint>();
     private static uint lastError;
     private static int nextHandle = 0x100;
+    private static uint nextTimerId = 0x7FFE0000;
 
     internal static Window GetWindow(int hWnd)
     {
@@ -110,6 +111,10 @@ internal unsafe partial class Module1
 
     internal static uint SetTimer(HWND__* hWnd, uint id, uint elapse, void* timerProc)
     {
+        // Without a window the requested id is ignored, unless it names a live timer: a new id is
+        // handed out.
+        if (hWnd == null && !timers.Contains(id))
+            id = nextTimerId++;
         timers.Add(id);
         return id;
     }

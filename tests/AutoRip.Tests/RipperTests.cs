@@ -14,13 +14,14 @@ public unsafe class RipperTests
         Assert.True(Module1.GetServerInfo(ripper) == info);
         Assert.Equal(0x0100007Fu, Module1.GetServerIp(ripper));
 
+        int timers = Module1.timers.Count;
         Module1.StartNoConnectionTimer(ripper);
         Module1.StartNoConnectionTimer(ripper);
-        Assert.Equal(101, Native.Int(ripper, 248));
+        Assert.Equal(timers + 1, Module1.timers.Count);
         Module1.StopNoConnectionTimer(ripper);
         Module1.StopNoConnectionTimer(ripper);
         Assert.Equal(0, Native.Int(ripper, 248));
-        Assert.DoesNotContain(101u, Module1.timers);
+        Assert.Equal(timers, Module1.timers.Count);
 
         string file = Path.GetTempFileName();
         Module1.DeleteFileWithRetry(ripper, Native.CString(file));
@@ -51,7 +52,7 @@ public unsafe class RipperTests
         var names = new System.Collections.Generic.List<string>();
         for (int i = 0; i < 4; i++)
             names.Add(Module1.GetNextCutName(cuts, name) ? Native.Text(name) : "-");
-        Assert.Equal(new[] { "a", "b", "a", "b" }, names);
+        Assert.Equal(new[] { "a", "b", "-", "a" }, names);
         Assert.False(Module1.GetNextCutName(Native.New<CCutTrackDataInfo>(), name));
 
         Assert.False(Module1.HasCurrentCut(cuts));
