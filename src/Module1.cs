@@ -137,8 +137,8 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Shuts down both directions (how = 2) before closing. If shutdown fails, closesocket is never
-  /// called and the socket stays open. On failure *dwErr gets the Winsock error and -1 is returned.
+  /// Shuts down both directions (how = 2) before closing. The socket is closed even if shutdown
+  /// fails. On failure *dwErr gets the Winsock error and -1 is returned.
   /// On success *dwErr is left untouched.
   /// </summary>
   internal static unsafe int close_socket(int s, uint* dwErr)
@@ -146,8 +146,11 @@ internal partial class Module1
     int result = Module1.shutdown((uint) s, 2);
     if (result == -1)
       *(int*) dwErr = Module1.WSAGetLastError();
-    else if ((result = Module1.closesocket((uint) s)) == -1)
+    if (Module1.closesocket((uint) s) == -1)
+    {
+      result = -1;
       *(int*) dwErr = Module1.WSAGetLastError();
+    }
     return result;
   }
 

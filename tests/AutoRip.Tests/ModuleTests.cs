@@ -61,8 +61,11 @@ public unsafe class ModuleTests
         Assert.Equal(0, *(int*)licence);
     }
 
+    [DllImport("libc")]
+    private static extern int socket(int domain, int type, int protocol);
+
     [Fact]
-    public void SocketsSendTheStringAndCloseOnlyAfterAShutdown()
+    public void SocketsSendTheStringAndCloseEvenWhenTheShutdownFails()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -82,10 +85,10 @@ public unsafe class ModuleTests
         }
 
         uint error = 0;
-        var unconnected = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-        Assert.Equal(-1, Module1.close_socket((int)unconnected.Handle, &error));
+        int unconnected = socket(2, 1, 0);
+        Assert.Equal(-1, Module1.close_socket(unconnected, &error));
         Assert.NotEqual(0u, error);
-        unconnected.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        Assert.Equal(-1, Module1.closesocket((uint)unconnected));
 
         error = 0;
         Assert.Equal(0, Module1.close_socket((int)client.Handle, &error));
