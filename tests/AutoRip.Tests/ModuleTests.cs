@@ -14,6 +14,8 @@ public unsafe class ModuleTests
     [Fact]
     public void CleanupHandlersRunLastInFirstOutAndReleaseTheConfig()
     {
+        // Module1's static constructor has registered its cleanup once before the count is taken.
+        Native.SetInt(Module1.elt(), 0, 5);
         ModuleUninitializer uninitializer = ModuleUninitializer._ModuleUninitializer;
         int count = uninitializer.Count;
         Module1.RegisterStaticCleanup();
@@ -21,7 +23,6 @@ public unsafe class ModuleTests
         var order = new List<int>();
         uninitializer.AddHandler((s, e) => order.Add(1));
         uninitializer.AddHandler((s, e) => order.Add(2));
-        Native.SetInt(Module1.elt(), 0, 5);
 
         typeof(ModuleUninitializer).GetMethod("SingletonDomainUnload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(uninitializer, new object[] { null, EventArgs.Empty });
         Assert.Equal(new[] { 2, 1 }, order);
@@ -63,6 +64,8 @@ public unsafe class ModuleTests
 
     [DllImport("libc")]
     private static extern int socket(int domain, int type, int protocol);
+    [DllImport("libc")]
+    private static extern int dup(int fd);
 
     [Fact]
     public void SocketsSendTheStringAndCloseEvenWhenTheShutdownFails()
@@ -90,10 +93,12 @@ public unsafe class ModuleTests
         Assert.NotEqual(0u, error);
         Assert.Equal(-1, Module1.closesocket((uint)unconnected));
 
+        // A copy of the client's descriptor: Mono keeps its own table of the descriptors it opened.
         error = 0;
-        Assert.Equal(0, Module1.close_socket((int)client.Handle, &error));
+        Assert.Equal(0, Module1.close_socket(dup((int)client.Handle), &error));
         Assert.Equal(0u, error);
         Assert.Equal(0, server.Receive(new byte[1]));
+        client.Close();
         listener.Stop();
     }
 }
