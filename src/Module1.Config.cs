@@ -85,7 +85,7 @@ internal unsafe partial class Module1
 
 	internal static unsafe void dgr(BroadcastTrackEvent_Base* @this) {
         for (int offset = 0; offset <= 24; offset += 4) {
-            edq((ATL.af*)((nint)@this + offset));
+            DestroyCString((ATL.af*)((nint)@this + offset));
         }
         dgq((BroadcastTrackPosition*)((nint)@this + 32));
 	}
@@ -99,15 +99,15 @@ internal unsafe partial class Module1
 	/// CReportServerChanges: five strings after its vtable.
 	internal static unsafe void epx(CReportServerChanges* @this) {
         for (int offset = 4; offset < 24; offset += 4) {
-            edq((ATL.af*)((nint)@this + offset));
+            DestroyCString((ATL.af*)((nint)@this + offset));
         }
 	}
 
 	/// Destroys the three strings crn copies; flag 1 also frees the track.
 	internal static unsafe void crs(RT_Track* @this, uint flags) {
-        edq((ATL.af*)@this);
-        edq((ATL.af*)((nint)@this + 4));
-        edq((ATL.af*)((nint)@this + 8));
+        DestroyCString((ATL.af*)@this);
+        DestroyCString((ATL.af*)((nint)@this + 4));
+        DestroyCString((ATL.af*)((nint)@this + 8));
         if ((flags & 1u) != 0) {
             delete(@this, 12u);
         }
@@ -160,7 +160,7 @@ internal unsafe partial class Module1
 	internal static int etd(CAutoRipConfig* cfg) => *(int*)((nint)cfg + 20);
 	internal static CUIntArray* els(CAutoRipConfig* cfg) => (CUIntArray*)((nint)cfg + 24);
 	internal static int elr(CAutoRipConfig* cfg) => *(int*)((nint)cfg + 44);
-	internal static void elq(CAutoRipConfig* cfg, ATL.af* strUrl) => edo((ATL.af*)((nint)cfg + 48), strUrl);
+	internal static void elq(CAutoRipConfig* cfg, ATL.af* strUrl) => AssignCString((ATL.af*)((nint)cfg + 48), strUrl);
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool elg() => *(int*)((nint)elt() + 52) != 0;
@@ -183,9 +183,9 @@ internal unsafe partial class Module1
             return;
         }
         for (int offset = 64; offset <= 72; offset += 4) {
-            edq((ATL.af*)((nint)config + offset));
+            DestroyCString((ATL.af*)((nint)config + offset));
         }
-        edq((ATL.af*)((nint)config + 48));
+        DestroyCString((ATL.af*)((nint)config + 48));
         delete(config, (uint)sizeof(CAutoRipConfig));
         config = null;
 	}
@@ -212,7 +212,7 @@ internal unsafe partial class Module1
 	}
 
 	internal static unsafe void PreserveRecordingJobComment(CServerInfo* info, ATL.af* comment) {
-        edo((ATL.af*)((nint)info + 4), comment);
+        AssignCString((ATL.af*)((nint)info + 4), comment);
 	}
 
 	/// The rip type is the low word, the flags the high word.

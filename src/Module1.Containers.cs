@@ -15,7 +15,7 @@ internal partial class Module1
         {
             // The string is assigned before the int copied from psh + 4. Both are stored before
             // eic so the refresh sees the new station.
-            edo((ATL.af*)((byte*)dialog + 464), (ATL.af*)psh);
+            AssignCString((ATL.af*)((byte*)dialog + 464), (ATL.af*)psh);
             *(int*)((byte*)dialog + 472) = *(int*)((byte*)psh + 4);
             eic((CWnd*)dialog, 0);
         }
@@ -25,11 +25,11 @@ internal partial class Module1
     {
         // The field at offset 468 is cleared first. It is only set to resource text 5056 when the
         // combo query below returns -1, so a valid selection leaves it empty.
-        eex((ATL.ah*)((byte*)dialog + 468));
+        EmptyCString((ATL.ah*)((byte*)dialog + 468));
         HWND__* comboWindow = (HWND__*)*(int*)((byte*)dialog + 168 + 32);
         if (SendMessageW(comboWindow, 327U, 0U, 0) == -1)
         {
-            efz((ATL.af*)((byte*)dialog + 468), 5056U);
+            LoadString((ATL.af*)((byte*)dialog + 468), 5056U);
         }
         int enable;
         // The flag at offset 480 only controls whether child 1 is enabled. Any nonzero value
@@ -686,9 +686,9 @@ internal partial class Module1
                                         RT_Track* track,
                                         RT_Track* source)
     {
-        edo((ATL.af*)track, (ATL.af*)source);
-        edo((ATL.af*)((byte*)track + 4), (ATL.af*)((byte*)source + 4));
-        edo((ATL.af*)((byte*)track + 8), (ATL.af*)((byte*)source + 8));
+        AssignCString((ATL.af*)track, (ATL.af*)source);
+        AssignCString((ATL.af*)((byte*)track + 4), (ATL.af*)((byte*)source + 4));
+        AssignCString((ATL.af*)((byte*)track + 8), (ATL.af*)((byte*)source + 8));
         RT_Track* result = track;
         return result;
     }
@@ -696,9 +696,9 @@ internal partial class Module1
                                         RT_Track* track,
                                         RT_Track* source)
     {
-        edo((ATL.af*)track, (ATL.af*)source);
-        edo((ATL.af*)((byte*)track + 4), (ATL.af*)((byte*)source + 4));
-        edo((ATL.af*)((byte*)track + 8), (ATL.af*)((byte*)source + 8));
+        AssignCString((ATL.af*)track, (ATL.af*)source);
+        AssignCString((ATL.af*)((byte*)track + 4), (ATL.af*)((byte*)source + 4));
+        AssignCString((ATL.af*)((byte*)track + 8), (ATL.af*)((byte*)source + 8));
         RT_Track* result = track;
         return result;
     }

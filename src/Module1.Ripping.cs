@@ -23,7 +23,7 @@ internal unsafe partial class Module1
         }
         // The wishlist handle lives at offset 4 of this object.
         Wishlist.IWishFulfillingBusinessLogic logic = GetBusinessLogic((lt*)((nint)@this + 4));
-        logic.track_DownloadEnded(new string(eew((ATL.ah*)track)), new string(eew((ATL.ah*)((nint)track + 4))), new string(pathChars));
+        logic.track_DownloadEnded(new string(GetString((ATL.ah*)track)), new string(GetString((ATL.ah*)((nint)track + 4))), new string(pathChars));
 	}
 	
 	/// Return Type: void
@@ -87,7 +87,7 @@ internal unsafe partial class Module1
             }
             *pos = *(uint*)pNode != 0 ? *(uint*)pNode : uint.MaxValue;
             ATL.af* value = (ATL.af*)((nint)pNode + 8);
-            edo(mirror, value);
+            AssignCString(mirror, value);
             ret = true;
         }
         else {
@@ -131,9 +131,9 @@ internal unsafe partial class Module1
 	/// Return Type: TrackChange*
 	///pSource: TrackChange*
 	internal static unsafe TrackChange* CopyTrackChange(TrackChange* @this, TrackChange* pSource) {
-        edo((ATL.af*)@this, (ATL.af*)pSource);
-        edo((ATL.af*)((nint)@this + 4), (ATL.af*)((nint)pSource + 4));
-        edo((ATL.af*)((nint)@this + 8), (ATL.af*)((nint)pSource + 8));
+        AssignCString((ATL.af*)@this, (ATL.af*)pSource);
+        AssignCString((ATL.af*)((nint)@this + 4), (ATL.af*)((nint)pSource + 4));
+        AssignCString((ATL.af*)((nint)@this + 8), (ATL.af*)((nint)pSource + 8));
         *(int*)((nint)@this + 12) = *(int*)((nint)pSource + 12);
         clf((std.cj*)((nint)@this + 16), (std.cj*)((nint)pSource + 16));
         clf((std.cj*)((nint)@this + 40), (std.cj*)((nint)pSource + 40));
@@ -243,7 +243,7 @@ internal unsafe partial class Module1
             if (!FileExists(filePath)) {
                 break;
             }
-            char* path = eew((ATL.ah*)filePath);
+            char* path = GetString((ATL.ah*)filePath);
             if (DeleteFileW(path) == 0) {
                 Sleep(20u);
             }
@@ -329,7 +329,7 @@ internal unsafe partial class Module1
 		// The freed association is pushed onto the free list, whose head is at offset 16, by
 		// linking it through its own offset 8. The count at offset 12 drops by one. When the count
 		// reaches zero, the map is passed to dmn.
-		edq((ATL.af*)pSource);
+		DestroyCString((ATL.af*)pSource);
         *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
         *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
@@ -355,8 +355,8 @@ internal unsafe partial class Module1
             AfxThrowInvalidArgException();
         }
         int ret;
-        // 1 means equal, which is when efb returns 0.
-        if (efb(pElement1, *pElement2) == 0) {
+        // 1 means equal, which is when CompareCString returns 0.
+        if (CompareCString(pElement1, *pElement2) == 0) {
             ret = 1;
         }
         else {
@@ -625,16 +625,16 @@ internal unsafe partial class Module1
         int ret = 0;
         ATL.af* currentName = (ATL.af*)((nint)@this - 72 + 800);
         // 1 is returned only when currentName is replaced. A name is stored when currentName
-        // passes edv. Otherwise it is stored only when efb reports a difference and eso returns
+        // passes IsCStringEmpty. Otherwise it is stored only when CompareCString reports a difference and eso returns
         // false.
-        if (!edv((ATL.ah*)strTrackName)) {
-            if (edv((ATL.ah*)currentName)) {
-                edo(currentName, strTrackName);
+        if (!IsCStringEmpty((ATL.ah*)strTrackName)) {
+            if (IsCStringEmpty((ATL.ah*)currentName)) {
+                AssignCString(currentName, strTrackName);
                 ret = 1;
             }
-            else if (efb(currentName, eew((ATL.ah*)strTrackName)) != 0 
+            else if (CompareCString(currentName, GetString((ATL.ah*)strTrackName)) != 0 
                         && !eso((CTrackNameParser*)((nint)@this - 72 + 144), strTrackName, currentName)) {
-                edo(currentName, strTrackName);
+                AssignCString(currentName, strTrackName);
                 ret = 1;
             }
         }
@@ -677,7 +677,7 @@ internal unsafe partial class Module1
 		CopyTrackBeginEvent((BroadcastTrackBeginEvent*)@this, (BroadcastTrackBeginEvent*)pSource);
         *(int*)((nint)@this + 96) = *(int*)((nint)pSource + 96);
         *(int*)((nint)@this + 100) = *(int*)((nint)pSource + 100);
-        edo((ATL.af*)((nint)@this + 104), (ATL.af*)((nint)pSource + 104));
+        AssignCString((ATL.af*)((nint)@this + 104), (ATL.af*)((nint)pSource + 104));
         BroadcastTrackBegin_Fingerprint_Event* returnTemp1 = @this;
         return returnTemp1;
 	}
@@ -687,7 +687,7 @@ internal unsafe partial class Module1
 	internal static unsafe BroadcastTrackBeginEvent* CopyTrackBeginEvent(BroadcastTrackBeginEvent* @this, BroadcastTrackBeginEvent* pSource) {
 		// The event base fills offsets up to 80; the begin fields start at offset 80.
 		CopyTrackEventBase((BroadcastTrackEvent_Base*)@this, (BroadcastTrackEvent_Base*)pSource);
-        edo((ATL.af*)((nint)@this + 80), (ATL.af*)((nint)pSource + 80));
+        AssignCString((ATL.af*)((nint)@this + 80), (ATL.af*)((nint)pSource + 80));
         *(byte*)((nint)@this + 84) = *(byte*)((nint)pSource + 84);
         *(int*)((nint)@this + 88) = *(int*)((nint)pSource + 88);
         BroadcastTrackBeginEvent* returnTemp1 = @this;
@@ -697,15 +697,15 @@ internal unsafe partial class Module1
 	/// Return Type: BroadcastTrackEvent_Base*
 	///pSource: BroadcastTrackEvent_Base*
 	internal static unsafe BroadcastTrackEvent_Base* CopyTrackEventBase(BroadcastTrackEvent_Base* @this, BroadcastTrackEvent_Base* pSource) {
-        edo((ATL.af*)@this, (ATL.af*)pSource);
-        edo((ATL.af*)((nint)@this + 4), (ATL.af*)((nint)pSource + 4));
-        edo((ATL.af*)((nint)@this + 8), (ATL.af*)((nint)pSource + 8));
-        edo((ATL.af*)((nint)@this + 12), (ATL.af*)((nint)pSource + 12));
-        edo((ATL.af*)((nint)@this + 16), (ATL.af*)((nint)pSource + 16));
+        AssignCString((ATL.af*)@this, (ATL.af*)pSource);
+        AssignCString((ATL.af*)((nint)@this + 4), (ATL.af*)((nint)pSource + 4));
+        AssignCString((ATL.af*)((nint)@this + 8), (ATL.af*)((nint)pSource + 8));
+        AssignCString((ATL.af*)((nint)@this + 12), (ATL.af*)((nint)pSource + 12));
+        AssignCString((ATL.af*)((nint)@this + 16), (ATL.af*)((nint)pSource + 16));
         BroadcastTrackTags* sourceTags = (BroadcastTrackTags*)((nint)pSource + 20);
         BroadcastTrackTags* tags = (BroadcastTrackTags*)((nint)@this + 20);
-        edo((ATL.af*)tags, (ATL.af*)sourceTags);
-        edo((ATL.af*)((nint)tags + 4), (ATL.af*)((nint)sourceTags + 4));
+        AssignCString((ATL.af*)tags, (ATL.af*)sourceTags);
+        AssignCString((ATL.af*)((nint)tags + 4), (ATL.af*)((nint)sourceTags + 4));
         // The position copy follows the tags, which end at offset 28, so everything up to offset
         // 32 must already be copied.
         CopyTrackPosition((BroadcastTrackPosition*)((nint)@this + 32), (BroadcastTrackPosition*)((nint)pSource + 32));
@@ -716,7 +716,7 @@ internal unsafe partial class Module1
 	/// Return Type: BroadcastTrackPosition*
 	///pSource: BroadcastTrackPosition*
 	internal static unsafe BroadcastTrackPosition* CopyTrackPosition(BroadcastTrackPosition* @this, BroadcastTrackPosition* pSource) {
-        edo((ATL.af*)@this, (ATL.af*)pSource);
+        AssignCString((ATL.af*)@this, (ATL.af*)pSource);
         *(long*)((nint)@this + 8) = *(long*)((nint)pSource + 8);
         *(long*)((nint)@this + 16) = *(long*)((nint)pSource + 16);
         *(long*)((nint)@this + 24) = *(long*)((nint)pSource + 24);
@@ -820,7 +820,7 @@ internal unsafe partial class Module1
 	internal static unsafe void FreeAssoc(lu* @this, lu.CAssoc* pSource) {
 		// Same free-list push as the other FreeAssoc overloads. When the count reaches zero, the
 		// map is passed to dqq instead.
-		edq((ATL.af*)pSource);
+		DestroyCString((ATL.af*)pSource);
         *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
         *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
@@ -833,7 +833,7 @@ internal unsafe partial class Module1
 	///pSource: CAssoc*
 	internal static unsafe void FreeAssoc(lv* @this, lv.CAssoc* pSource) {
         // Same free-list push. When the count reaches zero, the map is passed to dqu.
-        edq((ATL.af*)pSource);
+        DestroyCString((ATL.af*)pSource);
         *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
         *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
@@ -1086,7 +1086,7 @@ internal unsafe partial class Module1
 	///key: ATL::CString*
 	internal static unsafe int GetConfigInt(ATL.af* key) {
         // The key is passed as a new managed string.
-        int fromCfgFileDefault = BelsaTra.BaseServicesNet.Config.Instance.GetInt(new string(eew((ATL.ah*)key)));
+        int fromCfgFileDefault = BelsaTra.BaseServicesNet.Config.Instance.GetInt(new string(GetString((ATL.ah*)key)));
         return fromCfgFileDefault;
 	}
 	
@@ -1094,7 +1094,7 @@ internal unsafe partial class Module1
 	///key: ATL::CString*
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool GetConfigFlag(ATL.af* key) {
-        bool fromCfgFileDefault = BelsaTra.BaseServicesNet.Config.Instance.Is(new string(eew((ATL.ah*)key)));
+        bool fromCfgFileDefault = BelsaTra.BaseServicesNet.Config.Instance.Is(new string(GetString((ATL.ah*)key)));
         return fromCfgFileDefault;
 	}
 }

@@ -383,7 +383,7 @@ internal partial class Module1
     return e;
   }
 
-  internal static unsafe void ddp(ConverterDefs.ConverterFileProperties* e) => Module1.edq((ATL.af*) e);
+  internal static unsafe void ddp(ConverterDefs.ConverterFileProperties* e) => Module1.DestroyCString((ATL.af*) e);
 
   internal static unsafe void ddq(boost.ck* e)
   {
@@ -526,20 +526,20 @@ internal partial class Module1
     // call dgf without this check.
     if (Module1.dgg((li*) ((IntPtr) e + 8)) == null)
       return;
-    Module1.dgf((li*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.eew((ATL.ah*) streamUid)), (int) stopCode);
+    Module1.dgf((li*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.GetString((ATL.ah*) streamUid)), (int) stopCode);
   }
 
   internal static unsafe void dfb(CRippingThreadContextImpl* e, ATL.af* streamUid)
   {
     if (Module1.dgg((li*) ((IntPtr) e + 8)) == null)
       return;
-    Module1.dgf((li*) ((IntPtr) e + 8)).OnRipperStarted(new string(Module1.eew((ATL.ah*) streamUid)));
+    Module1.dgf((li*) ((IntPtr) e + 8)).OnRipperStarted(new string(Module1.GetString((ATL.ah*) streamUid)));
   }
 
   /// <summary>
   /// Does not test dgg first, so it needs the business logic to be already assigned.
   /// </summary>
-  internal static unsafe void dfc(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.dgf((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.eew((ATL.ah*) streamUid)));
+  internal static unsafe void dfc(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.dgf((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
 
   internal static unsafe void dfe(
     CRippingThreadContextImpl* e,
@@ -555,20 +555,20 @@ internal partial class Module1
     // AudioCutterCore.ACStreamParams layout: +0 type, +4 server id, +16 bitrate, and the string
     // members at the other offsets.
     AutoRip.ContinuousTrackEndInfo continuousTrackEndInfo = new AutoRip.ContinuousTrackEndInfo();
-    continuousTrackEndInfo.tormeraID = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 24)));
+    continuousTrackEndInfo.tormeraID = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 24)));
     continuousTrackEndInfo.bitrate = *(int*) ((IntPtr) @params + 16);
-    continuousTrackEndInfo.category = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 32)));
-    continuousTrackEndInfo.cover = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 36)));
+    continuousTrackEndInfo.category = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 32)));
+    continuousTrackEndInfo.cover = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 36)));
     continuousTrackEndInfo.endTime = endTime;
     continuousTrackEndInfo.startTime = startTime;
-    continuousTrackEndInfo.filePath = new string(Module1.eew((ATL.ah*) filePath));
-    continuousTrackEndInfo.name = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 28)));
+    continuousTrackEndInfo.filePath = new string(Module1.GetString((ATL.ah*) filePath));
+    continuousTrackEndInfo.name = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 28)));
     continuousTrackEndInfo.serverId = *(int*) ((IntPtr) @params + 4);
-    continuousTrackEndInfo.source = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 44)));
-    continuousTrackEndInfo.stationName = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 8)));
+    continuousTrackEndInfo.source = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 44)));
+    continuousTrackEndInfo.stationName = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 8)));
     continuousTrackEndInfo.streamType = (AutoRip.ContinuousTrackEndInfo.StreamType) (*(int*) @params);
-    continuousTrackEndInfo.streamuid = new string(Module1.eew((ATL.ah*) streamUID));
-    continuousTrackEndInfo.year = new string(Module1.eew((ATL.ah*) ((IntPtr) @params + 40)));
+    continuousTrackEndInfo.streamuid = new string(Module1.GetString((ATL.ah*) streamUID));
+    continuousTrackEndInfo.year = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 40)));
     Module1.dgf((li*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
   }
 
@@ -589,7 +589,7 @@ internal partial class Module1
     [MarshalAs(UnmanagedType.U1)] bool isContinous,
     [MarshalAs(UnmanagedType.U1)] bool isPlaying)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.eew((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
+    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.GetString((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
   }
 
   internal static unsafe void dfl(
@@ -601,24 +601,24 @@ internal partial class Module1
   {
     AutoRip.TrackName trackName = new AutoRip.TrackName();
     trackName.isStarting = startTrack;
-    trackName.artist = new string(Module1.eew((ATL.ah*) ((IntPtr) cutTrack + 136)));
-    trackName.title = new string(Module1.eew((ATL.ah*) ((IntPtr) cutTrack + 140)));
-    trackName.songId = new string(Module1.eew((ATL.ah*) ((IntPtr) cutTrack + 104)));
+    trackName.artist = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 136)));
+    trackName.title = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 140)));
+    trackName.songId = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 104)));
     trackName.isContinous = isContinous;
-    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.eew((ATL.ah*) streamUid)), trackName);
+    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.GetString((ATL.ah*) streamUid)), trackName);
   }
 
-  internal static unsafe void dfm(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.dgf((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.eew((ATL.ah*) streamUID)), status);
+  internal static unsafe void dfm(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.dgf((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
 
   internal static unsafe void dfn(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     [MarshalAs(UnmanagedType.U1)] bool justStatrted)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.eew((ATL.ah*) streamUID)), justStatrted);
+    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.GetString((ATL.ah*) streamUID)), justStatrted);
   }
 
-  internal static unsafe void dfo(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.dgf((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.eew((ATL.ah*) streamUID)), (long) dwnDytes);
+  internal static unsafe void dfo(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.dgf((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
 
   internal static unsafe void dfp(CRippingThreadContextImpl* e, int bytes)
   {
@@ -643,7 +643,7 @@ internal partial class Module1
       eRecordRipType = AutoRip.eRecordRipType.RT_NewTracksOnlyRecording;
     else if (Module1.GetHiRipMode(ripMode) == 4 || Module1.GetHiRipMode(ripMode) == 8)
       eRecordRipType = AutoRip.eRecordRipType.RT_ManualRecording;
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.eew((ATL.ah*) streamUid)), eRecordRipType, start);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.GetString((ATL.ah*) streamUid)), eRecordRipType, start);
   }
 
   internal static unsafe void dfu(
@@ -651,7 +651,7 @@ internal partial class Module1
     ATL.af* streamUid,
     [MarshalAs(UnmanagedType.U1)] bool start)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportPlayState(new string(Module1.eew((ATL.ah*) streamUid)), start);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportPlayState(new string(Module1.GetString((ATL.ah*) streamUid)), start);
   }
 
   /// <summary>
@@ -674,7 +674,7 @@ internal partial class Module1
   internal static unsafe AutoRip.Broadcast_TrackPosition dfx(BroadcastTrackPosition* pos)
   {
     AutoRip.Broadcast_TrackPosition trackPosition = new AutoRip.Broadcast_TrackPosition();
-    trackPosition.characteristicSequence = new string(Module1.eew((ATL.ah*) pos));
+    trackPosition.characteristicSequence = new string(Module1.GetString((ATL.ah*) pos));
     trackPosition.sequenceOffset = *(long*) ((IntPtr) pos + 8);
     trackPosition.bytecount = *(long*) ((IntPtr) pos + 16);
     trackPosition.bytecountLocal = *(long*) ((IntPtr) pos + 24);
@@ -700,15 +700,15 @@ internal partial class Module1
     if (isWishHunting)
     {
       wishTrackChange = new AutoRip.WishTrackChange();
-      wishTrackChange.artist = new string(Module1.eew((ATL.ah*) trackChange));
-      wishTrackChange.title = new string(Module1.eew((ATL.ah*) ((IntPtr) trackChange + 4)));
+      wishTrackChange.artist = new string(Module1.GetString((ATL.ah*) trackChange));
+      wishTrackChange.title = new string(Module1.GetString((ATL.ah*) ((IntPtr) trackChange + 4)));
       std.cj* tags = (std.cj*) ((IntPtr) trackChange + 16);
       // The tags field is a narrow std::string at +16, read with the same inline or heap rule as
       // in czu.
       sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) tags + 20) ? (sbyte*) *(int*) tags : (sbyte*) tags;
       wishTrackChange.tagschanged = new string(pstr);
     }
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.eew((ATL.ah*) streamUID)), new string(Module1.eew((ATL.ah*) mirrorUrl)), new string(Module1.eew((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
   }
 
   internal static unsafe void dfz(
@@ -718,7 +718,7 @@ internal partial class Module1
     ATL.af* mirrorUrl,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.eew((ATL.ah*) streamUID)), new string(Module1.eew((ATL.ah*) reason)), new string(Module1.eew((ATL.ah*) mirrorUrl)), requestNumber);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) reason)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), requestNumber);
   }
 
   internal static unsafe void dga(
@@ -728,7 +728,7 @@ internal partial class Module1
     ATL.af* httpStatus,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.eew((ATL.ah*) streamUID)), new string(Module1.eew((ATL.ah*) mirrorUrl)), new string(Module1.eew((ATL.ah*) httpStatus)), requestNumber);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) httpStatus)), requestNumber);
   }
 
   internal static unsafe void dgb(
@@ -738,7 +738,7 @@ internal partial class Module1
     BroadcastTrackPosition* pos,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.eew((ATL.ah*) streamUID)), new string(Module1.eew((ATL.ah*) tagstring)), Module1.dfx(pos), requestNumber);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.dfx(pos), requestNumber);
   }
 
   internal static unsafe void dgc(
@@ -750,7 +750,7 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.eew((ATL.ah*) streamId)), new string(Module1.eew((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.eew((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   internal static unsafe void dgd(
@@ -762,7 +762,7 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.eew((ATL.ah*) streamId)), new string(Module1.eew((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.eew((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   [SecuritySafeCritical]
@@ -844,13 +844,13 @@ internal partial class Module1
     return e;
   }
 
-  internal static unsafe void dgq(BroadcastTrackPosition* e) => Module1.edq((ATL.af*) e);
+  internal static unsafe void dgq(BroadcastTrackPosition* e) => Module1.DestroyCString((ATL.af*) e);
 
   internal static unsafe void dgt(CWishlist4Ripper* e, TrackChange* track)
   {
     // The tag text is a narrow std::string at +40 of TrackChange. Artist is at +0 and title at +4.
     std.cj* text = (std.cj*) ((IntPtr) track + 40);
     sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) text + 20) ? (sbyte*) *(int*) text : (sbyte*) text;
-    Module1.GetBusinessLogic((lt*) ((IntPtr) e + 4)).track_DownloadStarted(new string(Module1.eew((ATL.ah*) track)), new string(Module1.eew((ATL.ah*) ((IntPtr) track + 4))), new string(pstr));
+    Module1.GetBusinessLogic((lt*) ((IntPtr) e + 4)).track_DownloadStarted(new string(Module1.GetString((ATL.ah*) track)), new string(Module1.GetString((ATL.ah*) ((IntPtr) track + 4))), new string(pstr));
   }
 }

@@ -38,17 +38,17 @@ internal unsafe partial class Module1
             SetCString(target, text, (value ?? "").Length);
     }
 
-    internal static ATL.af* edo(ATL.af* target, ATL.af* source)
+    internal static ATL.af* AssignCString(ATL.af* target, ATL.af* source)
     {
         if (target != source)
         {
-            char* text = eew((ATL.ah*)source);
+            char* text = GetString((ATL.ah*)source);
             SetCString(target, text, CStringLength(text));
         }
         return target;
     }
 
-    internal static char* eew(ATL.ah* text)
+    internal static char* GetString(ATL.ah* text)
     {
         if (*(uint*)text != 0)
             return (char*)*(uint*)text;
@@ -57,14 +57,14 @@ internal unsafe partial class Module1
         return emptyString;
     }
 
-    internal static void edq(ATL.af* text) => SetCString(text, null, 0);
+    internal static void DestroyCString(ATL.af* text) => SetCString(text, null, 0);
 
-    internal static bool edv(ATL.ah* text) => *eew(text) == '\0';
+    internal static bool IsCStringEmpty(ATL.ah* text) => *GetString(text) == '\0';
 
-    internal static void eex(ATL.ah* text) => edq((ATL.af*)text);
+    internal static void EmptyCString(ATL.ah* text) => DestroyCString((ATL.af*)text);
 
     /// <summary>
     /// Ordinal comparison, as wcscmp: negative, zero or positive.
     /// </summary>
-    internal static int efb(ATL.af* text, char* other) => Math.Sign(string.CompareOrdinal(new string(eew((ATL.ah*)text)), new string(other)));
+    internal static int CompareCString(ATL.af* text, char* other) => Math.Sign(string.CompareOrdinal(new string(GetString((ATL.ah*)text)), new string(other)));
 }

@@ -42,7 +42,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static bool eso(CTrackNameParser* parser, ATL.af* name, ATL.af* currentName)
     {
-        return string.Equals(new string(eew((ATL.ah*)name)), new string(eew((ATL.ah*)currentName)), System.StringComparison.OrdinalIgnoreCase);
+        return string.Equals(new string(GetString((ATL.ah*)name)), new string(GetString((ATL.ah*)currentName)), System.StringComparison.OrdinalIgnoreCase);
     }
 
     internal static int eam() => engineLastError;

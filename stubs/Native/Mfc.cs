@@ -113,7 +113,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// LoadString: no string table ships, so the id is missing, 0 is returned and the string stays.
     /// </summary>
-    internal static int efz(ATL.af* text, uint id) => 0;
+    internal static int LoadString(ATL.af* text, uint id) => 0;
 
     /// <summary>
     /// CSingleLock's destructor: an acquired lock (flag at 8) is released.

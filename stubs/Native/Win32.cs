@@ -53,7 +53,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static bool FileExists(ATL.af* path) => File.Exists(new string(eew((ATL.ah*)path)));
+    internal static bool FileExists(ATL.af* path) => File.Exists(new string(GetString((ATL.ah*)path)));
 
     /// <summary>
     /// Fails with ERROR_INVALID_PARAMETER for a section that is not in native memory.

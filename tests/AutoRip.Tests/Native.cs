@@ -21,7 +21,7 @@ static unsafe class Native
         return s;
     }
 
-    public static string Text(void* cstring) => new string(Module1.eew((ATL.ah*)cstring));
+    public static string Text(void* cstring) => new string(Module1.GetString((ATL.ah*)cstring));
 
     /// <summary>
     /// Reads a private pointer field; Mono's FieldInfo.GetValue cannot box pointers.

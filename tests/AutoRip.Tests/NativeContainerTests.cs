@@ -142,7 +142,7 @@ public unsafe class NativeContainerTests
         Assert.Equal(new object[] { "station", 9, "path" }, new object[] { Native.Text((byte*)copy + 8), Native.Int(copy, 12), new string((sbyte*)copy + 40) });
 
         ATL.af* a = Native.CString("same");
-        char* same = Module1.eew((ATL.ah*)Native.CString("same")), other = Module1.eew((ATL.ah*)Native.CString("other"));
+        char* same = Module1.GetString((ATL.ah*)Native.CString("same")), other = Module1.GetString((ATL.ah*)Native.CString("other"));
         Assert.Equal(new[] { 1, 0 }, new[] { Module1.CompareElementsEqual(a, &same), Module1.CompareElementsEqual(a, &other) });
         Assert.Throws<ArgumentException>(() => Module1.CompareElementsEqual(a, null));
         uint* one = (uint*)Native.New<uint>(), two = (uint*)Native.New<uint>();
