@@ -20,20 +20,14 @@ internal unsafe partial class Module1
 
 	/// Return Type: RadioBussinessLogic^ (gcroot)
 	[SecuritySafeCritical]
-	internal static unsafe AutoRip.RadioBussinessLogic cmd(ha* that) {
-        GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
-        return (AutoRip.RadioBussinessLogic)managedAddr.Target;
-	}
-
-	[SecuritySafeCritical]
-	internal static unsafe AutoRip.RadioBussinessLogic cmw(ha* that) {
+	internal static unsafe AutoRip.RadioBussinessLogic GetBridge(ha* that) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         return (AutoRip.RadioBussinessLogic)managedAddr.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ha* cmg(ha* that, AutoRip.RadioBussinessLogic logic) {
+	internal static unsafe ha* SetBridge(ha* that, AutoRip.RadioBussinessLogic logic) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         managedAddr.Target = logic;
         return that;
@@ -41,7 +35,7 @@ internal unsafe partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ha* cmh(ha* that) {
+	internal static unsafe ha* AllocBridgeHandle(ha* that) {
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
         *(int*)that = (int)handle.ToPointer();
         return that;
@@ -49,7 +43,7 @@ internal unsafe partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void cmf(ha* that) {
+	internal static unsafe void FreeBridgeHandle(ha* that) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         managedAddr.Free();
         *(int*)that = 0;
@@ -57,7 +51,7 @@ internal unsafe partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ky* ddi(ky* that, AutoRip.IRadioDataModel model) {
+	internal static unsafe ky* SetDataModel(ky* that, AutoRip.IRadioDataModel model) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         managedAddr.Target = model;
         return that;
@@ -65,7 +59,7 @@ internal unsafe partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ky* ddj(ky* that) {
+	internal static unsafe ky* AllocDataModelHandle(ky* that) {
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
         *(int*)that = (int)handle.ToPointer();
         return that;
@@ -192,8 +186,8 @@ internal unsafe partial class Module1
 
 	/// The rip page's members: its two gcroot handles and its decoder.
 	internal static unsafe void dcq(CRipPage* page) {
-        cmf((ha*)((nint)page + 592));
-        ddh((ky*)((nint)page + 596));
+        FreeBridgeHandle((ha*)((nint)page + 592));
+        FreeDataModelHandle((ky*)((nint)page + 596));
         eoj((CDecoderManager*)((nint)page + 616));
 	}
 

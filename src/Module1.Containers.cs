@@ -816,7 +816,7 @@ internal partial class Module1
         return result;
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe ManagedInterfaces.ILicenseManager ctw(
+    internal static unsafe ManagedInterfaces.ILicenseManager GetLicenseManager(
                                                                jl* handle)
     {
         // The int at handle is a GCHandle value and must have been allocated. The stored target is
@@ -828,7 +828,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void cty(
+    internal static unsafe void FreeLicenseManagerHandle(
                                    jl* handle)
     {
         IntPtr pointer = new IntPtr(*(int*)handle);
@@ -911,10 +911,10 @@ internal partial class Module1
     internal static unsafe void cvf(
                                    CRadioRipManager* manager)
     {
-        // The handles at offsets 40 and 44 must already be allocated (see cwa), because cvy only
-        // replaces their target.
-        cvy((ju*)((byte*)manager + 40), TormeraComponents.TormeraActionsMaster.Instance.registerActiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
-        cvy((ju*)((byte*)manager + 44), TormeraComponents.TormeraActionsMaster.Instance.registerPassiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
+        // The handles at offsets 40 and 44 must already be allocated (see AllocActionHandle),
+        // because SetAction only replaces their target.
+        SetAction((ju*)((byte*)manager + 40), TormeraComponents.TormeraActionsMaster.Instance.registerActiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
+        SetAction((ju*)((byte*)manager + 44), TormeraComponents.TormeraActionsMaster.Instance.registerPassiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
     }
     internal static unsafe bool cvj(
                                    CRadioRipManager* manager,
@@ -938,9 +938,9 @@ internal partial class Module1
                                    CRadioRipManager* manager)
     {
         // The observer at offset 4 may be absent, so it is checked before every notification.
-        if ((object)cmd((ha*)((byte*)manager + 4)) != null)
+        if (GetBridge((ha*)((byte*)manager + 4)) != null)
         {
-            cmw((ha*)((byte*)manager + 4)).OnSocialRadioUpdateFinished();
+            GetBridge((ha*)((byte*)manager + 4)).OnSocialRadioUpdateFinished();
         }
     }
     internal static unsafe void cvl(
@@ -953,9 +953,9 @@ internal partial class Module1
         {
             *(sbyte*)((byte*)manager + 80) = 1;
             cvv(manager);
-            if ((object)cmd((ha*)((byte*)manager + 4)) != null)
+            if (GetBridge((ha*)((byte*)manager + 4)) != null)
             {
-                cmw((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
+                GetBridge((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
             }
         }
     }
@@ -967,9 +967,9 @@ internal partial class Module1
         {
             *(sbyte*)((byte*)manager + 80) = 0;
             cvv(manager);
-            if ((object)cmd((ha*)((byte*)manager + 4)) != null)
+            if (GetBridge((ha*)((byte*)manager + 4)) != null)
             {
-                cmw((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
+                GetBridge((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
             }
         }
     }
@@ -986,9 +986,9 @@ internal partial class Module1
         {
             // The counter is reset even when no observer is attached, so those bytes are dropped
             // rather than reported later.
-            if ((object)cmd((ha*)((byte*)manager + 4)) != null)
+            if (GetBridge((ha*)((byte*)manager + 4)) != null)
             {
-                cmw((ha*)((byte*)manager + 4)).OnSocialRadioDownloadedBytes((long)*(int*)((byte*)manager + 76));
+                GetBridge((ha*)((byte*)manager + 4)).OnSocialRadioDownloadedBytes((long)*(int*)((byte*)manager + 76));
             }
             *(int*)((byte*)manager + 76) = 0;
         }
@@ -1032,27 +1032,18 @@ internal partial class Module1
             }
             activeEnabled = hasItems != 0;
         }
-        // cvx and cvw read the same target. A null target skips the update.
-        if ((object)cvx((ju*)((byte*)manager + 40)) != null)
+        // A null target skips the update.
+        if (GetAction((ju*)((byte*)manager + 40)) != null)
         {
-            cvw((ju*)((byte*)manager + 40)).setActionStatus(activeEnabled);
+            GetAction((ju*)((byte*)manager + 40)).setActionStatus(activeEnabled);
         }
-        if ((object)cvx((ju*)((byte*)manager + 44)) != null)
+        if (GetAction((ju*)((byte*)manager + 44)) != null)
         {
-            cvw((ju*)((byte*)manager + 44)).setActionStatus(passiveEnabled);
+            GetAction((ju*)((byte*)manager + 44)).setActionStatus(passiveEnabled);
         }
     }
     [System.Security.SecuritySafeCritical]
-    internal static unsafe ManagedInterfaces.ITormeraAction cvw(
-                                                              ju* handle)
-    {
-        IntPtr pointer = new IntPtr(*(int*)handle);
-        GCHandle gCHandle = (GCHandle)pointer;
-        ManagedInterfaces.ITormeraAction result = (ManagedInterfaces.ITormeraAction)gCHandle.Target;
-        return result;
-    }
-    [System.Security.SecuritySafeCritical]
-    internal static unsafe ManagedInterfaces.ITormeraAction cvx(
+    internal static unsafe ManagedInterfaces.ITormeraAction GetAction(
                                                               ju* handle)
     {
         IntPtr pointer = new IntPtr(*(int*)handle);
@@ -1062,10 +1053,10 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe ju* cvy(ju* handle, ManagedInterfaces.ITormeraAction action)
+    internal static unsafe ju* SetAction(ju* handle, ManagedInterfaces.ITormeraAction action)
     {
         // Replaces the target of an existing handle without freeing it. The handle must be
-        // allocated, which cwa does.
+        // allocated, which AllocActionHandle does.
         IntPtr pointer = new IntPtr(*(int*)handle);
         GCHandle gCHandle = (GCHandle)pointer;
         gCHandle.Target = (object)action;
@@ -1074,7 +1065,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void cvz(ju* handle)
+    internal static unsafe void FreeActionHandle(ju* handle)
     {
         IntPtr pointer = new IntPtr(*(int*)handle);
         GCHandle gCHandle = (GCHandle)pointer;
@@ -1083,9 +1074,10 @@ internal partial class Module1
     }
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ju* cwa(ju* handle)
+    internal static unsafe ju* AllocActionHandle(ju* handle)
     {
-        // Allocates a handle with a null target, so readers see null until cvy assigns an action.
+        // Allocates a handle with a null target, so readers see null until SetAction assigns an
+        // action.
         IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
         *(int*)handle = (int)pointer.ToPointer();
         ju* result = handle;

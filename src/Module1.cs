@@ -272,7 +272,7 @@ internal partial class Module1
     Module1.eoz();
     Module1.eoy((CResizableDialog*) e);
     // The ripping button state is reset before the config listeners are detached.
-    Module1.ddg((ky*) ((IntPtr) e + 596)).RippingButtonState = AutoRip.EnumRippingButtonState.ShowRippingButton;
+    Module1.GetDataModel((ky*) ((IntPtr) e + 596)).RippingButtonState = AutoRip.EnumRippingButtonState.ShowRippingButton;
     IRSConfigListener* listener = (IRSConfigListener*) null;
     // The listener is a sub-object at +576. The null check keeps a null page from turning into the
     // non-null address 576.
@@ -314,7 +314,7 @@ internal partial class Module1
 
   internal static unsafe int dcu(CRipPage* e, uint wParam, int lParam)
   {
-    Module1.cmw((ha*) ((IntPtr) e + 592)).OnSocialRadiosAutoDownloadChanged();
+    Module1.GetBridge((ha*) ((IntPtr) e + 592)).OnSocialRadiosAutoDownloadChanged();
     return 0;
   }
 
@@ -360,7 +360,7 @@ internal partial class Module1
   /// The field holds a GCHandle stored as an int. Target is null if nothing was assigned.
   /// </summary>
   [SecuritySafeCritical]
-  internal static unsafe AutoRip.IRadioDataModel ddg(ky* e)
+  internal static unsafe AutoRip.IRadioDataModel GetDataModel(ky* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     return (AutoRip.IRadioDataModel) gcHandle.Target;
@@ -368,7 +368,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void ddh(ky* e)
+  internal static unsafe void FreeDataModelHandle(ky* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Free();
@@ -509,13 +509,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool dew(CRippingThreadContextImpl* e) => false;
 
-  internal static unsafe int dex(CRippingThreadContextImpl* e) => Module1.dgk((lj*) ((IntPtr) e + 4)).StopIfTrackIsLongerThan;
+  internal static unsafe int dex(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsLongerThan;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool dey(CRippingThreadContextImpl* e) => Module1.dgk((lj*) ((IntPtr) e + 4)).StopIfTrackIsTooLong;
+  internal static unsafe bool dey(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsTooLong;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool dez(CRippingThreadContextImpl* e) => Module1.dgk((lj*) ((IntPtr) e + 4)).StopIfStationIsFarEast;
+  internal static unsafe bool dez(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfStationIsFarEast;
 
   internal static unsafe void dfa(
     CRippingThreadContextImpl* e,
@@ -523,23 +523,23 @@ internal partial class Module1
     eServerStopCode stopCode)
   {
     // The managed logic may be unset, and in that case the event is dropped. Some handlers below
-    // call dgf without this check.
-    if (Module1.dgg((li*) ((IntPtr) e + 8)) == null)
+    // call GetBusinessLogic without this check.
+    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
       return;
-    Module1.dgf((li*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.GetString((ATL.ah*) streamUid)), (int) stopCode);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.GetString((ATL.ah*) streamUid)), (int) stopCode);
   }
 
   internal static unsafe void dfb(CRippingThreadContextImpl* e, ATL.af* streamUid)
   {
-    if (Module1.dgg((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
       return;
-    Module1.dgf((li*) ((IntPtr) e + 8)).OnRipperStarted(new string(Module1.GetString((ATL.ah*) streamUid)));
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnRipperStarted(new string(Module1.GetString((ATL.ah*) streamUid)));
   }
 
   /// <summary>
-  /// Does not test dgg first, so it needs the business logic to be already assigned.
+  /// Does not test GetBusinessLogic first, so it needs the business logic to be already assigned.
   /// </summary>
-  internal static unsafe void dfc(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.dgf((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
+  internal static unsafe void dfc(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
 
   internal static unsafe void dfe(
     CRippingThreadContextImpl* e,
@@ -549,7 +549,7 @@ internal partial class Module1
     long startTime,
     long endTime)
   {
-    if (Module1.dgg((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
       return;
     // Copies every native field into managed strings before the call. Offsets are fixed to the
     // AudioCutterCore.ACStreamParams layout: +0 type, +4 server id, +16 bitrate, and the string
@@ -569,17 +569,17 @@ internal partial class Module1
     continuousTrackEndInfo.streamType = (AutoRip.ContinuousTrackEndInfo.StreamType) (*(int*) @params);
     continuousTrackEndInfo.streamuid = new string(Module1.GetString((ATL.ah*) streamUID));
     continuousTrackEndInfo.year = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 40)));
-    Module1.dgf((li*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
   }
 
   internal static unsafe void dfg(CRippingThreadContextImpl* e, MP3_BUFFER* pMp3Buff)
   {
-    if (Module1.dgg((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
       return;
     // Only the raw pointer crosses to managed code. The buffer must stay valid until PlayMp3Buffer
     // returns.
     IntPtr ptr = new IntPtr((void*) pMp3Buff);
-    Module1.dgf((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.PlayMp3Buffer(ptr);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.PlayMp3Buffer(ptr);
   }
 
   internal static unsafe void dfk(
@@ -589,7 +589,7 @@ internal partial class Module1
     [MarshalAs(UnmanagedType.U1)] bool isContinous,
     [MarshalAs(UnmanagedType.U1)] bool isPlaying)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.GetString((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.GetString((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
   }
 
   internal static unsafe void dfl(
@@ -605,27 +605,27 @@ internal partial class Module1
     trackName.title = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 140)));
     trackName.songId = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 104)));
     trackName.isContinous = isContinous;
-    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.GetString((ATL.ah*) streamUid)), trackName);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.GetString((ATL.ah*) streamUid)), trackName);
   }
 
-  internal static unsafe void dfm(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.dgf((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
+  internal static unsafe void dfm(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
 
   internal static unsafe void dfn(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     [MarshalAs(UnmanagedType.U1)] bool justStatrted)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.GetString((ATL.ah*) streamUID)), justStatrted);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.GetString((ATL.ah*) streamUID)), justStatrted);
   }
 
-  internal static unsafe void dfo(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.dgf((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
+  internal static unsafe void dfo(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
 
   internal static unsafe void dfp(CRippingThreadContextImpl* e, int bytes)
   {
     // Integer division truncates, so anything under 1024 bytes adds 0 KB. For example, 3000 bytes
     // counts as 2 KB.
     int kiloBytes = bytes / 1024;
-    Module1.dgf((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.IncrementDownloadKBForWishlimitJob(kiloBytes);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.IncrementDownloadKBForWishlimitJob(kiloBytes);
   }
 
   internal static unsafe void dft(
@@ -643,7 +643,7 @@ internal partial class Module1
       eRecordRipType = AutoRip.eRecordRipType.RT_NewTracksOnlyRecording;
     else if (Module1.GetHiRipMode(ripMode) == 4 || Module1.GetHiRipMode(ripMode) == 8)
       eRecordRipType = AutoRip.eRecordRipType.RT_ManualRecording;
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.GetString((ATL.ah*) streamUid)), eRecordRipType, start);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.GetString((ATL.ah*) streamUid)), eRecordRipType, start);
   }
 
   internal static unsafe void dfu(
@@ -651,7 +651,7 @@ internal partial class Module1
     ATL.af* streamUid,
     [MarshalAs(UnmanagedType.U1)] bool start)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportPlayState(new string(Module1.GetString((ATL.ah*) streamUid)), start);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportPlayState(new string(Module1.GetString((ATL.ah*) streamUid)), start);
   }
 
   /// <summary>
@@ -708,7 +708,7 @@ internal partial class Module1
       sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) tags + 20) ? (sbyte*) *(int*) tags : (sbyte*) tags;
       wishTrackChange.tagschanged = new string(pstr);
     }
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
   }
 
   internal static unsafe void dfz(
@@ -718,7 +718,7 @@ internal partial class Module1
     ATL.af* mirrorUrl,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) reason)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) reason)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), requestNumber);
   }
 
   internal static unsafe void dga(
@@ -728,7 +728,7 @@ internal partial class Module1
     ATL.af* httpStatus,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) httpStatus)), requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) httpStatus)), requestNumber);
   }
 
   internal static unsafe void dgb(
@@ -738,7 +738,7 @@ internal partial class Module1
     BroadcastTrackPosition* pos,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.dfx(pos), requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.dfx(pos), requestNumber);
   }
 
   internal static unsafe void dgc(
@@ -750,7 +750,7 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   internal static unsafe void dgd(
@@ -762,19 +762,11 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.dgf((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   [SecuritySafeCritical]
-  internal static unsafe AutoRip.IRadioBussinessLogic dgf(li* e)
-  {
-    // dgf and dgg read the same handle. dgg is used as the null test before dgf.
-    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
-    return (AutoRip.IRadioBussinessLogic) gcHandle.Target;
-  }
-
-  [SecuritySafeCritical]
-  internal static unsafe AutoRip.IRadioBussinessLogic dgg(li* e)
+  internal static unsafe AutoRip.IRadioBussinessLogic GetBusinessLogic(li* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     return (AutoRip.IRadioBussinessLogic) gcHandle.Target;
@@ -782,7 +774,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe li* dgh(li* e, AutoRip.IRadioBussinessLogic t)
+  internal static unsafe li* SetBusinessLogic(li* e, AutoRip.IRadioBussinessLogic t)
   {
     // Replaces the target in place. The handle itself stays allocated.
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
@@ -792,7 +784,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void dgi(li* e)
+  internal static unsafe void FreeBusinessLogicHandle(li* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Free();
@@ -801,17 +793,18 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe li* dgj(li* e)
+  internal static unsafe li* AllocBusinessLogicHandle(li* e)
   {
-    // Allocates a handle with a null target, so dgf or dgk return null until dgh or dgl assign
-    // one. Only the low 32 bits of the handle are kept in the field.
+    // Allocates a handle with a null target, so GetBusinessLogic or GetContextConfig return null
+    // until SetBusinessLogic or SetContextConfig assign one. Only the low 32 bits of the handle are
+    // kept in the field.
     IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) e = (int) handle.ToPointer();
     return e;
   }
 
   [SecuritySafeCritical]
-  internal static unsafe AutoRip.RippingContextConfig dgk(lj* e)
+  internal static unsafe AutoRip.RippingContextConfig GetContextConfig(lj* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     return (AutoRip.RippingContextConfig) gcHandle.Target;
@@ -819,7 +812,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe lj* dgl(lj* e, AutoRip.RippingContextConfig t)
+  internal static unsafe lj* SetContextConfig(lj* e, AutoRip.RippingContextConfig t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Target = ((object) t);
@@ -828,7 +821,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void dgm(lj* e)
+  internal static unsafe void FreeContextConfigHandle(lj* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Free();
@@ -837,7 +830,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe lj* dgn(lj* e)
+  internal static unsafe lj* AllocContextConfigHandle(lj* e)
   {
     IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) e = (int) handle.ToPointer();

@@ -57,8 +57,8 @@ public unsafe class ModuleTests
         jl* licence = Native.New<jl>();
         var validator = new Host.FeaturesValidator();
         *(int*)licence = (int)GCHandle.ToIntPtr(GCHandle.Alloc(validator));
-        Assert.Same(validator, Module1.ctw(licence));
-        Module1.cty(licence);
+        Assert.Same(validator, Module1.GetLicenseManager(licence));
+        Module1.FreeLicenseManagerHandle(licence);
         Assert.Equal(0, *(int*)licence);
     }
 
