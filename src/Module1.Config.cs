@@ -81,7 +81,7 @@ internal unsafe partial class Module1
         for (int offset = 0; offset <= 24; offset += 4) {
             DestroyCString((ATL.af*)((nint)@this + offset));
         }
-        dgq((BroadcastTrackPosition*)((nint)@this + 32));
+        DestroyTrackPosition((BroadcastTrackPosition*)((nint)@this + 32));
 	}
 
 	/// MP3_BUFFER: its data at 0, the data's size at 4.

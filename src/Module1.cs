@@ -509,15 +509,15 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool dew(CRippingThreadContextImpl* e) => false;
 
-  internal static unsafe int dex(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsLongerThan;
+  internal static unsafe int GetStopIfTrackIsLongerThan(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsLongerThan;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool dey(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsTooLong;
+  internal static unsafe bool GetStopIfTrackIsTooLong(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsTooLong;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool dez(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfStationIsFarEast;
+  internal static unsafe bool GetStopIfStationIsFarEast(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfStationIsFarEast;
 
-  internal static unsafe void dfa(
+  internal static unsafe void OnRipperStopped(
     CRippingThreadContextImpl* e,
     ATL.af* streamUid,
     eServerStopCode stopCode)
@@ -529,7 +529,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.GetString((ATL.ah*) streamUid)), (int) stopCode);
   }
 
-  internal static unsafe void dfb(CRippingThreadContextImpl* e, ATL.af* streamUid)
+  internal static unsafe void OnRipperStarted(CRippingThreadContextImpl* e, ATL.af* streamUid)
   {
     if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
       return;
@@ -539,9 +539,9 @@ internal partial class Module1
   /// <summary>
   /// Does not test GetBusinessLogic first, so it needs the business logic to be already assigned.
   /// </summary>
-  internal static unsafe void dfc(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
+  internal static unsafe void AddFailedServer(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
 
-  internal static unsafe void dfe(
+  internal static unsafe void OnContinousRippingEnd(
     CRippingThreadContextImpl* e,
     AudioCutterCore.ACStreamParams* @params,
     ATL.af* streamUID,
@@ -572,7 +572,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
   }
 
-  internal static unsafe void dfg(CRippingThreadContextImpl* e, MP3_BUFFER* pMp3Buff)
+  internal static unsafe void PlayMp3Buffer(CRippingThreadContextImpl* e, MP3_BUFFER* pMp3Buff)
   {
     if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
       return;
@@ -582,7 +582,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.PlayMp3Buffer(ptr);
   }
 
-  internal static unsafe void dfk(
+  internal static unsafe void UpdateRipModeChanged(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     [MarshalAs(UnmanagedType.U1)] bool isRecording,
@@ -592,7 +592,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.GetString((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
   }
 
-  internal static unsafe void dfl(
+  internal static unsafe void UpdateTrackName(
     CRippingThreadContextImpl* e,
     ATL.af* streamUid,
     CCutTrack* cutTrack,
@@ -608,9 +608,9 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.GetString((ATL.ah*) streamUid)), trackName);
   }
 
-  internal static unsafe void dfm(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
+  internal static unsafe void UpdateServerStatus(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
 
-  internal static unsafe void dfn(
+  internal static unsafe void UpdateJustStartedState(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     [MarshalAs(UnmanagedType.U1)] bool justStatrted)
@@ -618,9 +618,9 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.GetString((ATL.ah*) streamUID)), justStatrted);
   }
 
-  internal static unsafe void dfo(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
+  internal static unsafe void UpdateDownloadedBytes(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
 
-  internal static unsafe void dfp(CRippingThreadContextImpl* e, int bytes)
+  internal static unsafe void IncrementDownloadKBForWishlimitJob(CRippingThreadContextImpl* e, int bytes)
   {
     // Integer division truncates, so anything under 1024 bytes adds 0 KB. For example, 3000 bytes
     // counts as 2 KB.
@@ -628,7 +628,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.IncrementDownloadKBForWishlimitJob(kiloBytes);
   }
 
-  internal static unsafe void dft(
+  internal static unsafe void ReportRecordState(
     CRippingThreadContextImpl* e,
     ATL.af* streamUid,
     uint ripMode,
@@ -646,7 +646,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.GetString((ATL.ah*) streamUid)), eRecordRipType, start);
   }
 
-  internal static unsafe void dfu(
+  internal static unsafe void ReportPlayState(
     CRippingThreadContextImpl* e,
     ATL.af* streamUid,
     [MarshalAs(UnmanagedType.U1)] bool start)
@@ -658,7 +658,7 @@ internal partial class Module1
   /// Takes ownership of pChange. It is destroyed and freed with a size of 24 whether or not
   /// anything was reported. A null pointer is ignored.
   /// </summary>
-  internal static unsafe void dfw(CRippingThreadContextImpl* e, CReportServerChanges* pChange)
+  internal static unsafe void ReportServerChanges(CRippingThreadContextImpl* e, CReportServerChanges* pChange)
   {
     if (pChange != (CReportServerChanges*) null)
     {
@@ -671,7 +671,7 @@ internal partial class Module1
   /// Copies a native BroadcastTrackPosition into the managed struct. The string is at +0, four
   /// 64-bit counters are at +8 to +32, and two ints are at +40 and +44.
   /// </summary>
-  internal static unsafe AutoRip.Broadcast_TrackPosition dfx(BroadcastTrackPosition* pos)
+  internal static unsafe AutoRip.Broadcast_TrackPosition ToManagedTrackPosition(BroadcastTrackPosition* pos)
   {
     AutoRip.Broadcast_TrackPosition trackPosition = new AutoRip.Broadcast_TrackPosition();
     trackPosition.characteristicSequence = new string(Module1.GetString((ATL.ah*) pos));
@@ -684,7 +684,7 @@ internal partial class Module1
     return trackPosition;
   }
 
-  internal static unsafe void dfy(
+  internal static unsafe void ReportBroadcastStreamConnectionSucceeded(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     ATL.af* mirrorUrl,
@@ -711,7 +711,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
   }
 
-  internal static unsafe void dfz(
+  internal static unsafe void ReportBroadcastStreamConnectionEnded(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     ATL.af* reason,
@@ -721,7 +721,7 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) reason)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), requestNumber);
   }
 
-  internal static unsafe void dga(
+  internal static unsafe void ReportBroadcastStreamConnectionFailed(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     ATL.af* mirrorUrl,
@@ -731,17 +731,17 @@ internal partial class Module1
     Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) httpStatus)), requestNumber);
   }
 
-  internal static unsafe void dgb(
+  internal static unsafe void ReportBroadcastTagChanged(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     ATL.af* tagstring,
     BroadcastTrackPosition* pos,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.dfx(pos), requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.ToManagedTrackPosition(pos), requestNumber);
   }
 
-  internal static unsafe void dgc(
+  internal static unsafe void ReportBroadcastTrackCutBegin(
     CRippingThreadContextImpl* e,
     ATL.af* streamId,
     ATL.af* songId,
@@ -750,10 +750,10 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.ToManagedTrackPosition(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
-  internal static unsafe void dgd(
+  internal static unsafe void ReportBroadcastTrackCutEnd(
     CRippingThreadContextImpl* e,
     ATL.af* streamId,
     ATL.af* songId,
@@ -762,7 +762,7 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.dfx(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.ToManagedTrackPosition(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   [SecuritySafeCritical]
@@ -837,9 +837,9 @@ internal partial class Module1
     return e;
   }
 
-  internal static unsafe void dgq(BroadcastTrackPosition* e) => Module1.DestroyCString((ATL.af*) e);
+  internal static unsafe void DestroyTrackPosition(BroadcastTrackPosition* e) => Module1.DestroyCString((ATL.af*) e);
 
-  internal static unsafe void dgt(CWishlist4Ripper* e, TrackChange* track)
+  internal static unsafe void NotifyTrackDownloadStarted(CWishlist4Ripper* e, TrackChange* track)
   {
     // The tag text is a narrow std::string at +40 of TrackChange. Artist is at +0 and title at +4.
     std.cj* text = (std.cj*) ((IntPtr) track + 40);

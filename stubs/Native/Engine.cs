@@ -17,8 +17,8 @@ internal unsafe partial class Module1
         CRipperBase* ripper = (CRipperBase*)@new((uint)sizeof(CRipperBase));
         *(uint*)((byte*)ripper + 256) = (uint)info;
         SetThreadContext(ripper, context);
-        dfb((CRippingThreadContextImpl*)context, (ATL.af*)info);
-        dft((CRippingThreadContextImpl*)context, (ATL.af*)info, ripMode, true);
+        OnRipperStarted((CRippingThreadContextImpl*)context, (ATL.af*)info);
+        ReportRecordState((CRippingThreadContextImpl*)context, (ATL.af*)info, ripMode, true);
         return ripper;
     }
 

@@ -34,23 +34,23 @@ public unsafe class EngineReportTests
         Module1.SetCString((ATL.af*)((byte*)cut + 140), "Title");
         ATL.af* text = Native.CString("text");
 
-        Module1.dfa(e, uid, (eServerStopCode)3);
-        Module1.dfb(e, uid);
-        Module1.dfc(e, uid);
-        Module1.dfe(e, streamParams, uid, Native.CString("/rec/a.mp3"), 1, 2);
-        Module1.dfk(e, uid, true, false, true);
-        Module1.dfl(e, uid, cut, true, false);
-        Module1.dfm(e, uid, 5);
-        Module1.dfn(e, uid, true);
-        Module1.dfo(e, uid, 4096);
-        Module1.dfp(e, 3000);
-        Module1.dft(e, uid, 1u << 16, true);
-        Module1.dfu(e, uid, false);
-        Module1.dfz(e, uid, text, text, 7);
-        Module1.dga(e, uid, text, Native.CString("404"), 7);
-        Module1.dgb(e, uid, text, Position(), 7);
-        Module1.dgc(e, uid, Native.CString("song"), Position(), Native.CString("good"), 15, 7);
-        Module1.dgd(e, uid, Native.CString("song"), Position(), Native.CString("bad"), 15, 7);
+        Module1.OnRipperStopped(e, uid, (eServerStopCode)3);
+        Module1.OnRipperStarted(e, uid);
+        Module1.AddFailedServer(e, uid);
+        Module1.OnContinousRippingEnd(e, streamParams, uid, Native.CString("/rec/a.mp3"), 1, 2);
+        Module1.UpdateRipModeChanged(e, uid, true, false, true);
+        Module1.UpdateTrackName(e, uid, cut, true, false);
+        Module1.UpdateServerStatus(e, uid, 5);
+        Module1.UpdateJustStartedState(e, uid, true);
+        Module1.UpdateDownloadedBytes(e, uid, 4096);
+        Module1.IncrementDownloadKBForWishlimitJob(e, 3000);
+        Module1.ReportRecordState(e, uid, 1u << 16, true);
+        Module1.ReportPlayState(e, uid, false);
+        Module1.ReportBroadcastStreamConnectionEnded(e, uid, text, text, 7);
+        Module1.ReportBroadcastStreamConnectionFailed(e, uid, text, Native.CString("404"), 7);
+        Module1.ReportBroadcastTagChanged(e, uid, text, Position(), 7);
+        Module1.ReportBroadcastTrackCutBegin(e, uid, Native.CString("song"), Position(), Native.CString("good"), 15, 7);
+        Module1.ReportBroadcastTrackCutEnd(e, uid, Native.CString("song"), Position(), Native.CString("bad"), 15, 7);
         Assert.Equal(new[] {
             "OnRipperStopped s1 3", "OnRipperStarted s1", "AddFailedServer s1",
             "OnContinousRippingEnd s1 Radio One /rec/a.mp3", "UpdateRipModeChanged s1 True False True",
@@ -62,7 +62,7 @@ public unsafe class EngineReportTests
 
         MP3_BUFFER* buffer = Native.New<MP3_BUFFER>();
         bridge.GetRipPage()->m_hWnd = 0x51;
-        Module1.dfg(e, buffer);
+        Module1.PlayMp3Buffer(e, buffer);
         Assert.Equal(new uint[] { Module1.alg, (uint)buffer, 0 }, Module1.GetWindow(0x51).Messages.Dequeue());
     }
 
@@ -71,10 +71,10 @@ public unsafe class EngineReportTests
     {
         CRippingThreadContextImpl* e = Context(out RadioBussinessLogic bridge);
         Module1.SetBusinessLogic((li*)((byte*)e + 8), null);
-        Module1.dfa(e, uid, 0);
-        Module1.dfb(e, uid);
-        Module1.dfe(e, Native.New<AudioCutterCore.ACStreamParams>(), uid, uid, 0, 0);
-        Module1.dfg(e, null);
+        Module1.OnRipperStopped(e, uid, 0);
+        Module1.OnRipperStarted(e, uid);
+        Module1.OnContinousRippingEnd(e, Native.New<AudioCutterCore.ACStreamParams>(), uid, uid, 0, 0);
+        Module1.PlayMp3Buffer(e, null);
         Assert.Empty(HostLog.Lines);
     }
 
@@ -82,9 +82,9 @@ public unsafe class EngineReportTests
     public void TheContextReadsItsConfigFromTheHost()
     {
         CRippingThreadContextImpl* e = Context(out RadioBussinessLogic bridge);
-        Assert.Equal(600, Module1.dex(e));
-        Assert.True(Module1.dey(e));
-        Assert.False(Module1.dez(e));
+        Assert.Equal(600, Module1.GetStopIfTrackIsLongerThan(e));
+        Assert.True(Module1.GetStopIfTrackIsTooLong(e));
+        Assert.False(Module1.GetStopIfStationIsFarEast(e));
     }
 
     [Theory]
@@ -97,14 +97,14 @@ public unsafe class EngineReportTests
     public void TheRecordStateFollowsTheHighWordOfTheRipMode(uint hiRipMode, eRecordRipType expected)
     {
         CRippingThreadContextImpl* e = Context(out RadioBussinessLogic bridge);
-        Module1.dft(e, uid, (hiRipMode << 16) | 1u, false);
+        Module1.ReportRecordState(e, uid, (hiRipMode << 16) | 1u, false);
         Assert.Equal("ReportRecordState s1 " + expected + " False", HostLog.Lines[0]);
     }
 
     [Fact]
     public void APositionIsCopiedFieldByField()
     {
-        Broadcast_TrackPosition pos = Module1.dfx(Position());
+        Broadcast_TrackPosition pos = Module1.ToManagedTrackPosition(Position());
         Assert.Equal("seq", pos.characteristicSequence);
         Assert.Equal(new long[] { 10, 11, 12, 13, 20, 21 }, new long[] { pos.sequenceOffset, pos.bytecount, pos.bytecountLocal, pos.time, pos.pollutedPart, pos.pollutedPartMs });
     }
@@ -120,10 +120,10 @@ public unsafe class EngineReportTests
         foreach (string tags in new[] { "rock", "a tag text longer than fifteen" })
         {
             Module1.coq((std.cj*)((byte*)change + 16), (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tags));
-            Module1.dfy(e, uid, url, url, 1, change, true, 3);
+            Module1.ReportBroadcastStreamConnectionSucceeded(e, uid, url, url, 1, change, true, 3);
             Assert.Equal("ReportBroadcastStreamConnectionSucceeded s1 http://localhost/s1 A - T [" + tags + "] 3", HostLog.Lines[HostLog.Lines.Count - 1]);
         }
-        Module1.dfy(e, uid, url, url, 1, change, false, 3);
+        Module1.ReportBroadcastStreamConnectionSucceeded(e, uid, url, url, 1, change, false, 3);
         Assert.Equal("ReportBroadcastStreamConnectionSucceeded s1 http://localhost/s1 - 3", HostLog.Lines[HostLog.Lines.Count - 1]);
     }
 }

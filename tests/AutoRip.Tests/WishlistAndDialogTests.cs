@@ -16,10 +16,10 @@ public unsafe class WishlistAndDialogTests
         HostLog.Lines.Clear();
 
         Module1.coq(text, (sbyte*)Marshal.StringToHGlobalAnsi("short"));
-        Module1.dgt(wishlist, track);
+        Module1.NotifyTrackDownloadStarted(wishlist, track);
         Module1.NotifyTrackDownloadEnded(wishlist, track);
         Module1.coq(text, (sbyte*)Marshal.StringToHGlobalAnsi("/music/a text of more than fifteen.mp3"));
-        Module1.dgt(wishlist, track);
+        Module1.NotifyTrackDownloadStarted(wishlist, track);
         Module1.NotifyTrackDownloadEnded(wishlist, track);
         Assert.Equal(new[] {
             "track_DownloadStarted Artist Title short", "track_DownloadEnded Artist Title short",
