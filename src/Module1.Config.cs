@@ -185,7 +185,7 @@ internal unsafe partial class Module1
 	}
 
 	/// The rip page's members: its two gcroot handles and its decoder.
-	internal static unsafe void dcq(CRipPage* page) {
+	internal static unsafe void DestroyRipPageMembers(CRipPage* page) {
         FreeBridgeHandle((ha*)((nint)page + 592));
         FreeDataModelHandle((ky*)((nint)page + 596));
         eoj((CDecoderManager*)((nint)page + 616));

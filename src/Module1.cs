@@ -249,25 +249,25 @@ internal partial class Module1
   /// After the base resize, the whole client area is invalidated with erase disabled (the last
   /// argument is 0). UpdateWindow then repaints at once instead of waiting for the message queue.
   /// </summary>
-  internal static unsafe void dbk(CRipPage* e, int cx, int cy)
+  internal static unsafe void RipPageOnSize(CRipPage* e, int cx, int cy)
   {
     Module1.epp((CWnd*) e);
     Module1.InvalidateRect(*(int*) ((IntPtr) e + 32), (tagRECT*) null, 0);
     Module1.UpdateWindow(*(int*) ((IntPtr) e + 32));
   }
 
-  internal static unsafe CRuntimeClass* dce() => Module1.epo();
+  internal static unsafe CRuntimeClass* GetRipPageRuntimeClass() => Module1.epo();
 
   internal static unsafe void dci(sAUDIO_DEVICE* e) => Module1.chj((std.cs*) e, true, 0U);
 
-  internal static unsafe AFX_MSGMAP* dck(CRipPage* e) => Module1.dcl();
+  internal static unsafe AFX_MSGMAP* GetRipPageMessageMap(CRipPage* e) => Module1.dcl();
 
   internal static unsafe int dco(CRipPage* e, uint wParam, int lParam)
   {
     return 0;
   }
 
-  internal static unsafe void dcp(CRipPage* e)
+  internal static unsafe void DestroyRipPage(CRipPage* e)
   {
     Module1.eoz();
     Module1.eoy((CResizableDialog*) e);
@@ -288,7 +288,7 @@ internal partial class Module1
       listener2 = (IRSConfigListener*) ((IntPtr) e + 576);
     Module1.eov(listener2);
     Module1.cup(*(int*) ((IntPtr) e + 584));
-    Module1.dcq(e);
+    Module1.DestroyRipPageMembers(e);
     Module1.eou();
   }
 
@@ -296,7 +296,7 @@ internal partial class Module1
   /// When ema() returns true the decoder gets device 0. Otherwise the id from eph() is stored at
   /// +612 and then passed on, so +612 keeps the last explicit choice.
   /// </summary>
-  internal static unsafe int dcs(CRipPage* e, uint wParam, int lParam)
+  internal static unsafe int RipPageOnAudioDeviceChanged(CRipPage* e, uint wParam, int lParam)
   {
     bool flag = true;
     int deviceId = Module1.eph();
@@ -312,7 +312,7 @@ internal partial class Module1
     return 0;
   }
 
-  internal static unsafe int dcu(CRipPage* e, uint wParam, int lParam)
+  internal static unsafe int RipPageOnSocialRadiosAutoDownloadChanged(CRipPage* e, uint wParam, int lParam)
   {
     Module1.GetBridge((ha*) ((IntPtr) e + 592)).OnSocialRadiosAutoDownloadChanged();
     return 0;
@@ -320,7 +320,7 @@ internal partial class Module1
 
   internal static unsafe void dcw(CRipPage* e) => *(sbyte*) ((IntPtr) e + 608) = (sbyte) 1;
 
-  internal static unsafe int dcx(CRipPage* e, CDC* pDC)
+  internal static unsafe int RipPageOnEraseBkgnd(CRipPage* e, CDC* pDC)
   {
     int result = Module1.eon((CBasePage*) e, pDC);
     return result;
@@ -331,7 +331,7 @@ internal partial class Module1
   /// paused (byte +588 is zero). It is always destroyed and freed here, so the decoder must not
   /// keep the pointer.
   /// </summary>
-  internal static unsafe int ddd(CRipPage* e, uint wParam, int lParam)
+  internal static unsafe int RipPageOnPlayMp3Buffer(CRipPage* e, uint wParam, int lParam)
   {
     MP3_BUFFER* pBuffer = (MP3_BUFFER*) wParam;
     if (0 == *(byte*) ((IntPtr) e + 588))
@@ -348,13 +348,13 @@ internal partial class Module1
   /// <summary>
   /// The pause flag is stored first and then read back, so the decoder and the page always agree.
   /// </summary>
-  internal static unsafe void dde(CRipPage* e, [MarshalAs(UnmanagedType.U1)] bool pause)
+  internal static unsafe void RipPageSetPaused(CRipPage* e, [MarshalAs(UnmanagedType.U1)] bool pause)
   {
     *(bool*) ((IntPtr) e + 588) = pause;
     Module1.eok((CDecoderManager*) ((IntPtr) e + 616), *(byte*) ((IntPtr) e + 588) != (byte) 0);
   }
 
-  internal static unsafe void ddf(CRipPage* e) => Module1.eoj((CDecoderManager*) ((IntPtr) e + 616));
+  internal static unsafe void RipPageStopPlayback(CRipPage* e) => Module1.eoj((CDecoderManager*) ((IntPtr) e + 616));
 
   /// <summary>
   /// The field holds a GCHandle stored as an int. Target is null if nothing was assigned.

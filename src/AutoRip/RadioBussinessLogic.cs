@@ -80,7 +80,7 @@ namespace AutoRip
             Debug.Assert(_bsLogic != null);
             _bsLogic.StopAllRipping();
             StopWishHunting();
-            Module1.ddf(GetRipPage());
+            Module1.RipPageStopPlayback(GetRipPage());
         }
         public virtual void StopCurrentJob() { _bsLogic.StopAutomatic(); _bsLogic.StopManual(); }
         /// <summary>
@@ -120,7 +120,7 @@ namespace AutoRip
         {
             _bsLogic.StopStreamWishHunting(streamUID);
         }
-        public virtual void OnPlayPause(bool bPause) { Module1.dde(GetRipPage(), bPause); }
+        public virtual void OnPlayPause(bool bPause) { Module1.RipPageSetPaused(GetRipPage(), bPause); }
 
         public virtual int GetRadioRipCount() { return Module1.cvs(m_pSocialRadioRipManager); }
 

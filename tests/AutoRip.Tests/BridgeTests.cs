@@ -64,7 +64,7 @@ public unsafe class BridgeTests
         Module1.cpk(bridge.getWishObserver());
         typeof(RadioBussinessLogic).GetField("wishHuntingSessionID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bridge, 5);
         bridge.OnPlayPause(false);
-        Module1.ddd(bridge.GetRipPage(), (uint)Module1.@new(40), 0);
+        Module1.RipPageOnPlayMp3Buffer(bridge.GetRipPage(), (uint)Module1.@new(40), 0);
 
         bridge.StopAllRipping();
         Assert.Equal(0, Module1.cvs(manager));

@@ -13,7 +13,7 @@ public unsafe class PageTests
         CRipPage* page = bridge.GetRipPage();
         bridge.OnPlayPause(true);
         Assert.Equal(1, Native.Int(Decoder(page), 4));
-        Module1.ddd(page, (uint)Module1.@new(40), 0);
+        Module1.RipPageOnPlayMp3Buffer(page, (uint)Module1.@new(40), 0);
         Assert.Equal(0, Native.Int(Decoder(page), 8));
         bridge.OnPlayPause(false);
         Assert.Equal(0, Native.Int(Decoder(page), 4));
@@ -21,10 +21,10 @@ public unsafe class PageTests
         MP3_BUFFER* played = (MP3_BUFFER*)Module1.@new(40);
         *(uint*)played = (uint)Module1.@new(100);
         Native.SetInt(played, 4, 100);
-        Module1.ddd(page, (uint)played, 0);
+        Module1.RipPageOnPlayMp3Buffer(page, (uint)played, 0);
         Assert.Equal(1, Native.Int(Decoder(page), 8));
         Assert.True(Module1.@new(40) == played);
-        Module1.ddf(page);
+        Module1.RipPageStopPlayback(page);
         Assert.Equal(0, Native.Int(Decoder(page), 8));
     }
 
@@ -48,10 +48,10 @@ public unsafe class PageTests
         CRipPage* page = bridge.GetRipPage();
         Native.SetInt(Module1.elt(), 60, 3);
         Native.SetInt(Module1.elt(), 56, 1);
-        Module1.dcs(page, 0, 0);
+        Module1.RipPageOnAudioDeviceChanged(page, 0, 0);
         Assert.Equal(new[] { 0, 0 }, new[] { Native.Int(Decoder(page), 0), Native.Int(page, 612) });
         Native.SetInt(Module1.elt(), 56, 0);
-        Module1.dcs(page, 0, 0);
+        Module1.RipPageOnAudioDeviceChanged(page, 0, 0);
         Assert.Equal(new[] { 3, 3 }, new[] { Native.Int(Decoder(page), 0), Native.Int(page, 612) });
     }
 
@@ -61,22 +61,22 @@ public unsafe class PageTests
         RadioBussinessLogic bridge = Native.Bridge(out HostInterfaces host);
         CRipPage* page = bridge.GetRipPage();
         page->m_hWnd = 0x53;
-        Module1.dbk(page, 10, 10);
+        Module1.RipPageOnSize(page, 10, 10);
         Assert.Equal(1, Module1.GetWindow(0x53).Paints);
         Module1.InvalidateRect(0x53, null, 0);
-        Assert.Equal(1, Module1.dcx(page, null));
+        Assert.Equal(1, Module1.RipPageOnEraseBkgnd(page, null));
         Assert.False(Module1.GetWindow(0x53).Invalid);
         Module1.dcw(page);
         Assert.Equal(1, *((byte*)page + 608));
 
         Native.SetInt(Module1.elt(), 52, 1);
         Native.SetInt(Native.Field<CRadioRipManager>(bridge, "m_pSocialRadioRipManager"), 80, 1);
-        Assert.Equal(0, Module1.dcu(page, 0, 0));
+        Assert.Equal(0, Module1.RipPageOnSocialRadiosAutoDownloadChanged(page, 0, 0));
         Assert.True(host.RadioLogic.DataModel.IsSocialRadiosChecked);
         Native.SetInt(Module1.elt(), 52, 0);
 
         host.RadioLogic.DataModel.RippingButtonState = (EnumRippingButtonState)1;
-        Module1.dcp(page);
+        Module1.DestroyRipPage(page);
         Assert.Equal(EnumRippingButtonState.ShowRippingButton, host.RadioLogic.DataModel.RippingButtonState);
         Assert.Equal(0, page->m_hWnd);
         Assert.Equal(new[] { 0, 0 }, new[] { Native.Int(page, 592), Native.Int(page, 596) });
