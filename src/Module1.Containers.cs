@@ -108,7 +108,7 @@ internal partial class Module1
         bool result = matches != 0;
         return result;
     }
-    internal static unsafe bool cpm(
+    internal static unsafe bool IsObserverRunning(
                                    CObserver* observer)
     {
         bool signaled;
@@ -124,40 +124,41 @@ internal partial class Module1
         }
         return signaled;
     }
-    internal static unsafe void cpv(
+    internal static unsafe void SetMp3MinBitrate(
                                    CObserver* observer,
                                    uint iBitrate)
     {
         *(int*)((byte*)observer + 248) = (int)iBitrate;
     }
-    internal static unsafe void cpw(
+    internal static unsafe void SetMp3MaxBitrate(
                                    CObserver* observer,
                                    uint iBitrate)
     {
         *(int*)((byte*)observer + 252) = (int)iBitrate;
     }
-    internal static unsafe void cpx(
+    internal static unsafe void SetAacMinBitrate(
                                    CObserver* observer,
                                    uint iBitrate)
     {
         *(int*)((byte*)observer + 256) = (int)iBitrate;
     }
-    internal static unsafe void cpy(
+    internal static unsafe void SetAacMaxBitrate(
                                    CObserver* observer,
                                    uint iBitrate)
     {
         *(int*)((byte*)observer + 260) = (int)iBitrate;
     }
     /// <summary>
-    /// The byte at offset 264 is the same flag cqa reads. Any nonzero byte reads back as true.
+    /// The byte at offset 264 is the same flag IsAacEnabled reads. Any nonzero byte reads back as
+    /// true.
     /// </summary>
-    internal static unsafe void cpz(
+    internal static unsafe void SetAacEnabled(
                                    CObserver* observer,
                                    bool bEnable)
     {
         *(bool*)((byte*)observer + 264) = bEnable;
     }
-    internal static unsafe bool cqa(
+    internal static unsafe bool IsAacEnabled(
                                    CObserver* observer)
     {
         bool result = *(byte*)((byte*)observer + 264) != 0;

@@ -27,7 +27,7 @@ internal partial class Module1
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool cxf(CReporter* e)
+  internal static unsafe bool IsReporterRunning(CReporter* e)
   {
     return *(int*) ((IntPtr) e + 84) != 0;
   }

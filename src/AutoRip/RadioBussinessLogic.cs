@@ -155,8 +155,8 @@ namespace AutoRip
         {
             CurrentWishingSessionNotifier.downloadedKB(this.wishHuntingSessionID, kb);
         }
-        public virtual void StartReporter() { if (pReporter != null) Module1.cxg(pReporter); }
-        public virtual void StopReporter() { if (pReporter != null) Module1.cxi(pReporter); }
+        public virtual void StartReporter() { if (pReporter != null) Module1.StartReporter(pReporter); }
+        public virtual void StopReporter() { if (pReporter != null) Module1.StopReporter(pReporter); }
         
         public virtual void UploadCutStatistics() { Module1.eli(); Module1.elh(); }
 
@@ -169,17 +169,17 @@ namespace AutoRip
             bool bEnableObserver = true;
             if (pObserver != null)
             {
-                Module1.cpv(pObserver, (uint)mp3MinBitrate);
-                Module1.cpw(pObserver, (uint)mp3MaxBitrate);
-                Module1.cpx(pObserver, (uint)aacMinBitrate);
-                Module1.cpy(pObserver, (uint)aacMaxBitrate);
+                Module1.SetMp3MinBitrate(pObserver, (uint)mp3MinBitrate);
+                Module1.SetMp3MaxBitrate(pObserver, (uint)mp3MaxBitrate);
+                Module1.SetAacMinBitrate(pObserver, (uint)aacMinBitrate);
+                Module1.SetAacMaxBitrate(pObserver, (uint)aacMaxBitrate);
                 // The AAC flag is written only when it differs from the current value.
-                if( Module1.cqa(pObserver) != enableAac )
-                    Module1.cpz(pObserver, enableAac);
+                if( Module1.IsAacEnabled(pObserver) != enableAac )
+                    Module1.SetAacEnabled(pObserver, enableAac);
                 // Runs only when the observer's state matches bEnableObserver, which is always
                 // true.
-                if( Module1.cpm(pObserver) == bEnableObserver )
-                    Module1.cpk(pObserver);
+                if( Module1.IsObserverRunning(pObserver) == bEnableObserver )
+                    Module1.RestartObserver(pObserver);
             }
         }
 
@@ -254,9 +254,9 @@ namespace AutoRip
 			CurrentWishlistChangesNotifier.Instance.removeWishlistChangesListener(this);
 			
 			// The observer is stopped only while it reports running, so it is never stopped twice.
-			if (pObserver!=null && Module1.cpm(pObserver)==true)
+			if (pObserver!=null && Module1.IsObserverRunning(pObserver)==true)
             {
-                 Module1.cpn(pObserver);
+                 Module1.StopObserver(pObserver);
             } 
 					
 			_bsLogic.stopWishHunting();

@@ -84,14 +84,14 @@ internal unsafe partial class Module1
 
     internal static void cwf(hc* map) => RemoveAllAssoc(map);
 
-    internal static void cxg(CReporter* reporter) => *(int*)((byte*)reporter + 84) = 1;
+    internal static void StartReporter(CReporter* reporter) => *(int*)((byte*)reporter + 84) = 1;
 
-    internal static void cxi(CReporter* reporter) => *(int*)((byte*)reporter + 84) = 0;
+    internal static void StopReporter(CReporter* reporter) => *(int*)((byte*)reporter + 84) = 0;
 
     /// <summary>
     /// Restarts the observer: its event is made on first use, reset, then signaled.
     /// </summary>
-    internal static void cpk(CObserver* observer)
+    internal static void RestartObserver(CObserver* observer)
     {
         int* handle = (int*)((byte*)observer + 228);
         if (*handle == 0)
@@ -101,7 +101,7 @@ internal unsafe partial class Module1
         (*(int*)((byte*)observer + 232))++;
     }
 
-    internal static void cpn(CObserver* observer) => ResetEvent(*(int*)((byte*)observer + 228));
+    internal static void StopObserver(CObserver* observer) => ResetEvent(*(int*)((byte*)observer + 228));
 
     internal static void eli() => pendingCutStatistics++;
 

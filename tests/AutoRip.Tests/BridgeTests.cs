@@ -18,11 +18,11 @@ public unsafe class BridgeTests
         Assert.NotNull(host.RadioLogic.RipManagerWrapper);
 
         component.tormeraIsOperational();
-        Assert.True(Module1.cxf(bridge.getWishReporter()));
+        Assert.True(Module1.IsReporterRunning(bridge.getWishReporter()));
 
         HostLog.Lines.Clear();
         component.tormeraIsClosing();
-        Assert.False(Module1.cxf(bridge.getWishReporter()));
+        Assert.False(Module1.IsReporterRunning(bridge.getWishReporter()));
         Assert.Contains("StopAllRipping", HostLog.Lines);
     }
 
@@ -61,14 +61,14 @@ public unsafe class BridgeTests
         RadioBussinessLogic bridge = Native.Bridge(out HostInterfaces host);
         CRadioRipManager* manager = Native.Field<CRadioRipManager>(bridge, "m_pSocialRadioRipManager");
         Native.AddDownload(manager, 7);
-        Module1.cpk(bridge.getWishObserver());
+        Module1.RestartObserver(bridge.getWishObserver());
         typeof(RadioBussinessLogic).GetField("wishHuntingSessionID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bridge, 5);
         bridge.OnPlayPause(false);
         Module1.RipPageOnPlayMp3Buffer(bridge.GetRipPage(), (uint)Module1.@new(40), 0);
 
         bridge.StopAllRipping();
         Assert.Equal(0, Module1.cvs(manager));
-        Assert.False(Module1.cpm(bridge.getWishObserver()));
+        Assert.False(Module1.IsObserverRunning(bridge.getWishObserver()));
         Assert.Equal(0, Native.Int(bridge.GetRipPage(), 616 + 8));
         Assert.Equal(new[] { "setActionStatus active autorip-radiorip False", "setActionStatus passive autorip-radiorip False",
             "StopAllRipping", "removeWishlistChangesListener", "stopWishHunting", "wishHuntingStopped 5" }, HostLog.Lines);
@@ -87,7 +87,7 @@ public unsafe class BridgeTests
         RadioBussinessLogic bridge = Native.Bridge(out HostInterfaces host);
         bridge.StartReporter();
         bridge.OnLicenseChanged();
-        Assert.False(Module1.cxf(bridge.getWishReporter()));
+        Assert.False(Module1.IsReporterRunning(bridge.getWishReporter()));
         Assert.Contains("StopAllRipping", HostLog.Lines);
         Assert.Equal("UpdateRippingLimits", HostLog.Lines[HostLog.Lines.Count - 1]);
         Assert.False(host.RadioLogic.DataModel.IsSocialRadiosVisible);
@@ -97,7 +97,7 @@ public unsafe class BridgeTests
         host.FeaturesValidator.Allow(EnumTormeraFeatures.eEnumTormeraFeatureWS);
         host.FeaturesValidator.Allow(EnumTormeraFeatures.eEnumTormeraFeatureRadioBrowser);
         bridge.OnLicenseChanged();
-        Assert.True(Module1.cxf(bridge.getWishReporter()));
+        Assert.True(Module1.IsReporterRunning(bridge.getWishReporter()));
         Assert.Equal(new[] { "isFeatureAllowed eEnumTormeraFeatureWS True", "UpdateRippingLimits" }, HostLog.Lines);
         Assert.True(host.RadioLogic.DataModel.IsSocialRadiosVisible);
     }
@@ -109,12 +109,12 @@ public unsafe class BridgeTests
         CObserver* observer = bridge.getWishObserver();
         bridge.UpdateWishObserverBitrates(64, 320, -1, 256, true);
         Assert.Equal(new[] { 64, 320, -1, 256 }, new[] { Native.Int(observer, 248), Native.Int(observer, 252), Native.Int(observer, 256), Native.Int(observer, 260) });
-        Assert.True(Module1.cqa(observer));
+        Assert.True(Module1.IsAacEnabled(observer));
         Assert.Equal(0, Native.Int(observer, 232));
 
-        Module1.cpk(observer);
+        Module1.RestartObserver(observer);
         bridge.UpdateWishObserverBitrates(64, 320, 48, 256, false);
-        Assert.False(Module1.cqa(observer));
+        Assert.False(Module1.IsAacEnabled(observer));
         Assert.Equal(2, Native.Int(observer, 232));
     }
 
@@ -123,9 +123,9 @@ public unsafe class BridgeTests
     {
         RadioBussinessLogic bridge = Native.Bridge(out HostInterfaces host);
         bridge.StartReporter();
-        Assert.True(Module1.cxf(bridge.getWishReporter()));
+        Assert.True(Module1.IsReporterRunning(bridge.getWishReporter()));
         bridge.StopReporter();
-        Assert.False(Module1.cxf(bridge.getWishReporter()));
+        Assert.False(Module1.IsReporterRunning(bridge.getWishReporter()));
         bridge.IncrementDownloadKBForWishlimitJob(12);
         Assert.Equal(new[] { "downloadedKB 0 12" }, HostLog.Lines);
 
