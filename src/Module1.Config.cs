@@ -66,7 +66,7 @@ internal unsafe partial class Module1
 	}
 
 	/// Return Type: int, the number of social radio downloads.
-	internal static unsafe int cvs(CRadioRipManager* manager) {
+	internal static unsafe int GetDownloadCount(CRadioRipManager* manager) {
         return *(int*)((nint)manager + 60);
 	}
 

@@ -909,7 +909,7 @@ internal partial class Module1
     {
         ManagedInterfaces.TabPlayingIconState.getIconState(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer).IsVisible = startOrStopPlaying;
     }
-    internal static unsafe void cvf(
+    internal static unsafe void RegisterActions(
                                    CRadioRipManager* manager)
     {
         // The handles at offsets 40 and 44 must already be allocated (see AllocActionHandle),
@@ -917,7 +917,7 @@ internal partial class Module1
         SetAction((ju*)((byte*)manager + 40), TormeraComponents.TormeraActionsMaster.Instance.registerActiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
         SetAction((ju*)((byte*)manager + 44), TormeraComponents.TormeraActionsMaster.Instance.registerPassiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
     }
-    internal static unsafe bool cvj(
+    internal static unsafe bool IsCaptureActive(
                                    CRadioRipManager* manager,
                                    CaptureCoreCategory category)
     {
@@ -935,7 +935,7 @@ internal partial class Module1
         bool result = active != 0;
         return result;
     }
-    internal static unsafe void cvk(
+    internal static unsafe void OnSocialRadioUpdateFinished(
                                    CRadioRipManager* manager)
     {
         // The observer at offset 4 may be absent, so it is checked before every notification.
@@ -944,30 +944,30 @@ internal partial class Module1
             GetBridge((ha*)((byte*)manager + 4)).OnSocialRadioUpdateFinished();
         }
     }
-    internal static unsafe void cvl(
+    internal static unsafe void OnInternetMediaStarted(
                                    CRadioRipManager* manager,
                                    bool isVideo)
     {
-        // Video changes are ignored. The flag is written before cvv so the action statuses use the
-        // new state.
+        // Video changes are ignored. The flag is written before UpdateActionStatuses so the action
+        // statuses use the new state.
         if (!isVideo)
         {
             *(sbyte*)((byte*)manager + 80) = 1;
-            cvv(manager);
+            UpdateActionStatuses(manager);
             if (GetBridge((ha*)((byte*)manager + 4)) != null)
             {
                 GetBridge((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
             }
         }
     }
-    internal static unsafe void cvm(
+    internal static unsafe void OnInternetMediaStopped(
                                    CRadioRipManager* manager,
                                    bool isVideo)
     {
         if (!isVideo)
         {
             *(sbyte*)((byte*)manager + 80) = 0;
-            cvv(manager);
+            UpdateActionStatuses(manager);
             if (GetBridge((ha*)((byte*)manager + 4)) != null)
             {
                 GetBridge((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
@@ -978,7 +978,7 @@ internal partial class Module1
     /// Bytes accumulate until at least 24576 are pending. The whole pending total is then reported
     /// and the counter restarts from 0. Example: three chunks of 10000 report 30000.
     /// </summary>
-    internal static unsafe void cvr(
+    internal static unsafe void OnSocialRadioDownloadedBytes(
                                    CRadioRipManager* manager,
                                    int nBytes)
     {
@@ -994,7 +994,7 @@ internal partial class Module1
             *(int*)((byte*)manager + 76) = 0;
         }
     }
-    internal static unsafe bool cvt(
+    internal static unsafe bool IsInternetMediaStarted(
                                    CRadioRipManager* manager)
     {
         bool result = *(byte*)((byte*)manager + 80) != 0;
@@ -1004,7 +1004,7 @@ internal partial class Module1
     /// The passive action is enabled whenever the flag is set and elg holds. The active action also
     /// needs a non-zero count at offset 60.
     /// </summary>
-    internal static unsafe void cvv(
+    internal static unsafe void UpdateActionStatuses(
                                    CRadioRipManager* manager)
     {
         bool passiveEnabled;

@@ -49,7 +49,7 @@ namespace AutoRip
             Module1.SetBridge(Module1.AllocBridgeHandle((ha*)((IntPtr)m_pSocialRadioRipManager + 4)), this);
             Module1.AllocActionHandle((ju*)((IntPtr)m_pSocialRadioRipManager + 40));
             Module1.AllocActionHandle((ju*)((IntPtr)m_pSocialRadioRipManager + 44));
-            Module1.cvf(m_pSocialRadioRipManager);
+            Module1.RegisterActions(m_pSocialRadioRipManager);
 
             pReporter = (CReporter*)Module1.@new((uint)sizeof(CReporter));
             pObserver = (CObserver*)Module1.@new((uint)sizeof(CObserver));
@@ -74,7 +74,7 @@ namespace AutoRip
         /// </summary>
         public virtual void StopAllRipping()
         {
-            Module1.cvi(m_pSocialRadioRipManager);
+            Module1.StopRadioRipManager(m_pSocialRadioRipManager);
             // _bsLogic must be set before any ripping call; release builds skip this check and
             // fail on the call itself.
             Debug.Assert(_bsLogic != null);
@@ -109,11 +109,11 @@ namespace AutoRip
 
         public virtual bool StartSocialRadios()
         {
-            return Module1.cvh(m_pSocialRadioRipManager);
+            return Module1.StartRadioRipManager(m_pSocialRadioRipManager);
         }
         public virtual void StopSocialRadios()
         {
-            Module1.cvi(m_pSocialRadioRipManager);
+            Module1.StopRadioRipManager(m_pSocialRadioRipManager);
         }
 
         public virtual void StopStreamWishHunting(string streamUID)
@@ -122,7 +122,7 @@ namespace AutoRip
         }
         public virtual void OnPlayPause(bool bPause) { Module1.RipPageSetPaused(GetRipPage(), bPause); }
 
-        public virtual int GetRadioRipCount() { return Module1.cvs(m_pSocialRadioRipManager); }
+        public virtual int GetRadioRipCount() { return Module1.GetDownloadCount(m_pSocialRadioRipManager); }
 
         /// <summary>
         /// mp3Buffer must point to an MP3_BUFFER; once posted, the window message carries the
@@ -193,7 +193,7 @@ namespace AutoRip
 	    /// </summary>
 	    public virtual bool IsCriticalOperationActive()
 	    {
-		    return _bsLogic.IsCriticalOperationActive() | Module1.cvs(m_pSocialRadioRipManager) > 0;
+		    return _bsLogic.IsCriticalOperationActive() | Module1.GetDownloadCount(m_pSocialRadioRipManager) > 0;
 	    }
 
         //social radio
@@ -233,8 +233,8 @@ namespace AutoRip
         /// <summary>
         /// The checked state is taken from the manager after its auto-download change is applied.
         /// </summary>
-        public virtual void OnSocialRadiosAutoDownloadChanged() { Module1.cvv(m_pSocialRadioRipManager); OnSocialRadionInternetMediaChangeState(Module1.cvt(m_pSocialRadioRipManager)); }
-        public virtual void StopSocialRadioTrack(int downalodID) { Module1.cvu(m_pSocialRadioRipManager, downalodID); }
+        public virtual void OnSocialRadiosAutoDownloadChanged() { Module1.UpdateActionStatuses(m_pSocialRadioRipManager); OnSocialRadionInternetMediaChangeState(Module1.IsInternetMediaStarted(m_pSocialRadioRipManager)); }
+        public virtual void StopSocialRadioTrack(int downalodID) { Module1.StopDownload(m_pSocialRadioRipManager, downalodID); }
 		public virtual void AddManualStationLocaly(ManualAddedStation st)
 		{
 			Debug.Assert(_bsLogic != null);

@@ -47,7 +47,7 @@ internal unsafe partial class Module1
 
     internal static int eam() => engineLastError;
 
-    internal static bool cvh(CRadioRipManager* manager)
+    internal static bool StartRadioRipManager(CRadioRipManager* manager)
     {
         *(int*)((byte*)manager + 64) = 1;
         return true;
@@ -56,17 +56,17 @@ internal unsafe partial class Module1
     /// <summary>
     /// Stops the manager and every download it has.
     /// </summary>
-    internal static void cvi(CRadioRipManager* manager)
+    internal static void StopRadioRipManager(CRadioRipManager* manager)
     {
         *(int*)((byte*)manager + 64) = 0;
         while (*(int*)((byte*)manager + 60) != 0)
-            cvu(manager, ((int*)*(int*)((byte*)manager + 52))[2]);
+            StopDownload(manager, ((int*)*(int*)((byte*)manager + 52))[2]);
     }
 
     /// <summary>
     /// Stops one download: its node leaves the list, then the action statuses follow.
     /// </summary>
-    internal static void cvu(CRadioRipManager* manager, int id)
+    internal static void StopDownload(CRadioRipManager* manager, int id)
     {
         int* list = (int*)((byte*)manager + 48);
         for (int* node = (int*)list[1]; node != null; node = (int*)node[0])
@@ -79,7 +79,7 @@ internal unsafe partial class Module1
             delete(node, 12);
             break;
         }
-        cvv(manager);
+        UpdateActionStatuses(manager);
     }
 
     internal static void cwf(hc* map) => RemoveAllAssoc(map);

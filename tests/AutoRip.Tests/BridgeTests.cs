@@ -67,7 +67,7 @@ public unsafe class BridgeTests
         Module1.RipPageOnPlayMp3Buffer(bridge.GetRipPage(), (uint)Module1.@new(40), 0);
 
         bridge.StopAllRipping();
-        Assert.Equal(0, Module1.cvs(manager));
+        Assert.Equal(0, Module1.GetDownloadCount(manager));
         Assert.False(Module1.IsObserverRunning(bridge.getWishObserver()));
         Assert.Equal(0, Native.Int(bridge.GetRipPage(), 616 + 8));
         Assert.Equal(new[] { "setActionStatus active autorip-radiorip False", "setActionStatus passive autorip-radiorip False",

@@ -23,10 +23,10 @@ public unsafe class SocialRadioTests
         bridge.StopSocialRadioTrack(2);
         Assert.Equal(2, bridge.GetRadioRipCount());
 
-        Module1.cvl(manager, false);
+        Module1.OnInternetMediaStarted(manager, false);
         Assert.True(host.RadioLogic.DataModel.IsSocialRadiosChecked);
         Assert.True(((HostAction)TormeraComponents.TormeraActionsMaster.Instance.Actions["active autorip-radiorip"]).Enabled);
-        Module1.cvm(manager, false);
+        Module1.OnInternetMediaStopped(manager, false);
         Assert.False(host.RadioLogic.DataModel.IsSocialRadiosChecked);
         Native.SetInt(manager, 80, 1);
         bridge.OnSocialRadiosAutoDownloadChanged();
@@ -37,8 +37,8 @@ public unsafe class SocialRadioTests
         bridge.OnSocialRadioTrackStarted(track);
         bridge.OnSocialRadioTrackDownloadedSizeChanged(track);
         bridge.OnSocialRadioTrackEnded(track);
-        Module1.cvk(manager);
-        Module1.cvr(manager, 30000);
+        Module1.OnSocialRadioUpdateFinished(manager);
+        Module1.OnSocialRadioDownloadedBytes(manager, 30000);
         bridge.StopSocialRadios();
         Assert.Equal(0, bridge.GetRadioRipCount());
         Assert.Equal(new[] { "OnSocialRadioTrackStarted", "OnSocialRadioTrackDownloadedSizeChanged", "OnSocialRadioTrackEnded",
@@ -52,11 +52,11 @@ public unsafe class SocialRadioTests
     public void DownloadedBytesAreReportedFrom24576Pending()
     {
         CRadioRipManager* manager = Manager(out RadioBussinessLogic bridge, out HostInterfaces host);
-        Module1.cvr(manager, 10000);
-        Module1.cvr(manager, 14575);
+        Module1.OnSocialRadioDownloadedBytes(manager, 10000);
+        Module1.OnSocialRadioDownloadedBytes(manager, 14575);
         Assert.Empty(HostLog.Lines);
-        Module1.cvr(manager, 1);
-        Module1.cvr(manager, 24575);
+        Module1.OnSocialRadioDownloadedBytes(manager, 1);
+        Module1.OnSocialRadioDownloadedBytes(manager, 24575);
         Assert.Equal(new[] { "OnSocialRadioDownloadedBytes 24576" }, HostLog.Lines);
     }
 
@@ -67,16 +67,16 @@ public unsafe class SocialRadioTests
         var actions = TormeraComponents.TormeraActionsMaster.Instance.Actions;
         Native.SetInt(Module1.elt(), 52, 1);
         Native.SetInt(manager, 80, 1);
-        Module1.cvv(manager);
+        Module1.UpdateActionStatuses(manager);
         Assert.False(((HostAction)actions["active autorip-radiorip"]).Enabled);
         Assert.True(((HostAction)actions["passive autorip-radiorip"]).Enabled);
         Native.AddDownload(manager, 1);
-        Module1.cvv(manager);
+        Module1.UpdateActionStatuses(manager);
         Assert.True(((HostAction)actions["active autorip-radiorip"]).Enabled);
 
-        Assert.True(Module1.cvj(manager, CaptureCoreCategory.CaptureCoreCategory_Radio));
-        Assert.False(Module1.cvj(manager, (CaptureCoreCategory)1));
+        Assert.True(Module1.IsCaptureActive(manager, CaptureCoreCategory.CaptureCoreCategory_Radio));
+        Assert.False(Module1.IsCaptureActive(manager, (CaptureCoreCategory)1));
         Native.SetInt(Module1.elt(), 52, 0);
-        Assert.False(Module1.cvj(manager, CaptureCoreCategory.CaptureCoreCategory_Radio));
+        Assert.False(Module1.IsCaptureActive(manager, CaptureCoreCategory.CaptureCoreCategory_Radio));
     }
 }
