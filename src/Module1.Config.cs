@@ -126,7 +126,7 @@ internal unsafe partial class Module1
 	// the recording wave format at 88.
 	private static CAutoRipConfig* config;
 
-	internal static CAutoRipConfig* elt() {
+	internal static CAutoRipConfig* GetCurrentConfig() {
         if (config == null) {
             config = (CAutoRipConfig*)@new((uint)sizeof(CAutoRipConfig));
             SetCString((ATL.af*)((nint)config + 64), "StopIfTrackIsTooLong");
@@ -135,8 +135,6 @@ internal unsafe partial class Module1
         }
         return config;
 	}
-
-	internal static CAutoRipConfig* GetCurrentConfig() => elt();
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool GetStopIfLongTrackState(CAutoRipConfig* cfg) => GetConfigFlag((ATL.af*)((nint)cfg + 64));
@@ -157,22 +155,22 @@ internal unsafe partial class Module1
 	internal static void elq(CAutoRipConfig* cfg, ATL.af* strUrl) => AssignCString((ATL.af*)((nint)cfg + 48), strUrl);
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool elg() => *(int*)((nint)elt() + 52) != 0;
+	internal static bool AreSocialRadiosAvailable() => *(int*)((nint)GetCurrentConfig() + 52) != 0;
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool ema() => *(int*)((nint)elt() + 56) != 0;
+	internal static bool IsDefaultAudioDeviceUsed() => *(int*)((nint)GetCurrentConfig() + 56) != 0;
 
-	internal static int eph() => *(int*)((nint)elt() + 60);
+	internal static int GetChosenAudioDevice() => *(int*)((nint)GetCurrentConfig() + 60);
 
 	/// The recording wave format, tagged with the chosen format.
-	internal static tWAVEFORMATEX* etx(int format) {
-        tWAVEFORMATEX* waveFormat = (tWAVEFORMATEX*)((nint)elt() + 88);
+	internal static tWAVEFORMATEX* GetWaveFormat(int format) {
+        tWAVEFORMATEX* waveFormat = (tWAVEFORMATEX*)((nint)GetCurrentConfig() + 88);
         *(ushort*)waveFormat = (ushort)format;
         return waveFormat;
 	}
 
 	/// The static cleanup: releases the config singleton.
-	internal static void duw() {
+	internal static void ReleaseConfig() {
         if (config == null) {
             return;
         }
@@ -199,7 +197,7 @@ internal unsafe partial class Module1
 	internal static unsafe void eox(IRSConfigListener* listener) => RemoveConfigListener(84, listener);
 
 	private static void RemoveConfigListener(int offset, IRSConfigListener* listener) {
-        uint* slot = (uint*)((nint)elt() + offset);
+        uint* slot = (uint*)((nint)GetCurrentConfig() + offset);
         if (*slot == (uint)listener) {
             *slot = 0;
         }

@@ -793,20 +793,20 @@ internal partial class Module1
     internal static unsafe CUIntArray* cth(
                                           CRTClientReporterObserverConfigurator* configurator)
     {
-        CUIntArray* result = els(elt());
+        CUIntArray* result = els(GetCurrentConfig());
         return result;
     }
     internal static unsafe int cti(
                                   CRTClientReporterObserverConfigurator* configurator)
     {
-        int result = elr(elt());
+        int result = elr(GetCurrentConfig());
         return result;
     }
     internal static unsafe void ctk(
                                    CRTClientReporterObserverConfigurator* configurator,
                                    ATL.af* strUrl)
     {
-        elq(elt(), strUrl);
+        elq(GetCurrentConfig(), strUrl);
     }
     internal static unsafe std.jk* ctu(
                                   std.jj* container,
@@ -923,8 +923,8 @@ internal partial class Module1
     {
         int active;
         // Recording only counts as active for the Radio category, and only when the flag at offset
-        // 80 is set and elg agrees.
-        if (category == CaptureCoreCategory.CaptureCoreCategory_Radio && *(byte*)((byte*)manager + 80) != 0 && elg())
+        // 80 is set and AreSocialRadiosAvailable agrees.
+        if (category == CaptureCoreCategory.CaptureCoreCategory_Radio && *(byte*)((byte*)manager + 80) != 0 && AreSocialRadiosAvailable())
         {
             active = 1;
         }
@@ -1001,8 +1001,8 @@ internal partial class Module1
         return result;
     }
     /// <summary>
-    /// The passive action is enabled whenever the flag is set and elg holds. The active action also
-    /// needs a non-zero count at offset 60.
+    /// The passive action is enabled whenever the flag is set and AreSocialRadiosAvailable holds.
+    /// The active action also needs a non-zero count at offset 60.
     /// </summary>
     internal static unsafe void UpdateActionStatuses(
                                    CRadioRipManager* manager)
@@ -1010,7 +1010,7 @@ internal partial class Module1
         bool passiveEnabled;
         bool activeEnabled = false;
         passiveEnabled = false;
-        if (*(byte*)((byte*)manager + 80) != 0 && elg())
+        if (*(byte*)((byte*)manager + 80) != 0 && AreSocialRadiosAvailable())
         {
             passiveEnabled = true;
             int isEmpty;

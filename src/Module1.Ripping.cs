@@ -603,7 +603,7 @@ internal unsafe partial class Module1
 	internal static unsafe void LoadRecordingConfig(CRippingThread* @this) {
         // Each config value lands at a fixed offset between 764 and 784. Other methods read from
         // these offsets, so they must not be moved.
-        CAutoRipConfig* config = elt();
+        CAutoRipConfig* config = GetCurrentConfig();
         *(int*)((nint)@this + 776) = etd(config);
         *(int*)((nint)@this + 764) = etc(config);
         *(int*)((nint)@this + 768) = etb(config);
@@ -625,8 +625,8 @@ internal unsafe partial class Module1
         int ret = 0;
         ATL.af* currentName = (ATL.af*)((nint)@this - 72 + 800);
         // 1 is returned only when currentName is replaced. A name is stored when currentName
-        // passes IsCStringEmpty. Otherwise it is stored only when CompareCString reports a difference and eso returns
-        // false.
+        // passes IsCStringEmpty. Otherwise it is stored only when CompareCString reports a
+        // difference and eso returns false.
         if (!IsCStringEmpty((ATL.ah*)strTrackName)) {
             if (IsCStringEmpty((ATL.ah*)currentName)) {
                 AssignCString(currentName, strTrackName);
@@ -1007,7 +1007,7 @@ internal unsafe partial class Module1
 	internal static unsafe tWAVEFORMATEX* GetRecordingWaveFormat(CRippingThread2* @this) {
         // The format is chosen by the config value loaded into offset 764 of the object that
         // starts 72 bytes back.
-        tWAVEFORMATEX* ret = etx(*(int*)((nint)@this - 72 + 764));
+        tWAVEFORMATEX* ret = GetWaveFormat(*(int*)((nint)@this - 72 + 764));
         return ret;
 	}
 	
@@ -1054,8 +1054,8 @@ internal unsafe partial class Module1
 
     /// Return Type: void
 	internal static unsafe void RegisterStaticCleanup() {
-        // duw is registered to run at process exit through _atexit_m.
-        _atexit_m(&duw);
+        // ReleaseConfig is registered to run at process exit through _atexit_m.
+        _atexit_m(&ReleaseConfig);
 	}
 
     /// Return Type: lt*

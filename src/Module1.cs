@@ -293,14 +293,15 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// When ema() returns true the decoder gets device 0. Otherwise the id from eph() is stored at
-  /// +612 and then passed on, so +612 keeps the last explicit choice.
+  /// When IsDefaultAudioDeviceUsed() returns true the decoder gets device 0. Otherwise the id from
+  /// GetChosenAudioDevice() is stored at +612 and then passed on, so +612 keeps the last explicit
+  /// choice.
   /// </summary>
   internal static unsafe int RipPageOnAudioDeviceChanged(CRipPage* e, uint wParam, int lParam)
   {
     bool flag = true;
-    int deviceId = Module1.eph();
-    if (Module1.ema() == flag)
+    int deviceId = Module1.GetChosenAudioDevice();
+    if (Module1.IsDefaultAudioDeviceUsed() == flag)
     {
       Module1.emb((CDecoderManager*) ((IntPtr) e + 616), 0);
     }

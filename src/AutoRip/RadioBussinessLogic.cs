@@ -202,7 +202,7 @@ namespace AutoRip
             Debug.Assert(_bsLogic != null);
             // Checked only when true is reported, both conditions must hold before the UI shows
             // social radios as checked.
-            bool state = bStarted && Module1.elg();
+            bool state = bStarted && Module1.AreSocialRadiosAvailable();
             _dataModel.IsSocialRadiosChecked = state;            
         }
         public virtual void OnSocialRadioUpdateFinished()

@@ -133,11 +133,11 @@ public unsafe class BridgeTests
         bridge.UploadCutStatistics();
         Assert.Equal(uploaded + 1, Module1.uploadedCutStatistics);
 
-        Native.SetInt(Module1.elt(), 44, 30);
+        Native.SetInt(Module1.GetCurrentConfig(), 44, 30);
         Module1.ctk(null, Native.CString("http://localhost/report"));
         Assert.Equal(30, Module1.cti(null));
-        Assert.Equal("http://localhost/report", Native.Text((byte*)Module1.elt() + 48));
-        Assert.True(Module1.cth(null) == Module1.els(Module1.elt()));
+        Assert.Equal("http://localhost/report", Native.Text((byte*)Module1.GetCurrentConfig() + 48));
+        Assert.True(Module1.cth(null) == Module1.els(Module1.GetCurrentConfig()));
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public unsafe class ModuleTests
     public void CleanupHandlersRunLastInFirstOutAndReleaseTheConfig()
     {
         // Module1's static constructor has registered its cleanup once before the count is taken.
-        Native.SetInt(Module1.elt(), 0, 5);
+        Native.SetInt(Module1.GetCurrentConfig(), 0, 5);
         ModuleUninitializer uninitializer = ModuleUninitializer._ModuleUninitializer;
         int count = uninitializer.Count;
         Module1.RegisterStaticCleanup();
@@ -26,7 +26,7 @@ public unsafe class ModuleTests
 
         typeof(ModuleUninitializer).GetMethod("SingletonDomainUnload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(uninitializer, new object[] { null, EventArgs.Empty });
         Assert.Equal(new[] { 2, 1 }, order);
-        Assert.Equal(0, Module1.esy(Module1.elt()));
+        Assert.Equal(0, Module1.esy(Module1.GetCurrentConfig()));
     }
 
     [Fact]

@@ -46,11 +46,11 @@ public unsafe class PageTests
     {
         RadioBussinessLogic bridge = Native.Bridge(out HostInterfaces host);
         CRipPage* page = bridge.GetRipPage();
-        Native.SetInt(Module1.elt(), 60, 3);
-        Native.SetInt(Module1.elt(), 56, 1);
+        Native.SetInt(Module1.GetCurrentConfig(), 60, 3);
+        Native.SetInt(Module1.GetCurrentConfig(), 56, 1);
         Module1.RipPageOnAudioDeviceChanged(page, 0, 0);
         Assert.Equal(new[] { 0, 0 }, new[] { Native.Int(Decoder(page), 0), Native.Int(page, 612) });
-        Native.SetInt(Module1.elt(), 56, 0);
+        Native.SetInt(Module1.GetCurrentConfig(), 56, 0);
         Module1.RipPageOnAudioDeviceChanged(page, 0, 0);
         Assert.Equal(new[] { 3, 3 }, new[] { Native.Int(Decoder(page), 0), Native.Int(page, 612) });
     }
@@ -69,11 +69,11 @@ public unsafe class PageTests
         Module1.dcw(page);
         Assert.Equal(1, *((byte*)page + 608));
 
-        Native.SetInt(Module1.elt(), 52, 1);
+        Native.SetInt(Module1.GetCurrentConfig(), 52, 1);
         Native.SetInt(Native.Field<CRadioRipManager>(bridge, "m_pSocialRadioRipManager"), 80, 1);
         Assert.Equal(0, Module1.RipPageOnSocialRadiosAutoDownloadChanged(page, 0, 0));
         Assert.True(host.RadioLogic.DataModel.IsSocialRadiosChecked);
-        Native.SetInt(Module1.elt(), 52, 0);
+        Native.SetInt(Module1.GetCurrentConfig(), 52, 0);
 
         host.RadioLogic.DataModel.RippingButtonState = (EnumRippingButtonState)1;
         Module1.DestroyRipPage(page);

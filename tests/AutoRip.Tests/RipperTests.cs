@@ -96,7 +96,7 @@ public unsafe class RipperTests
         Assert.True(Module1.GetRippingThreadMessageMap(inner) != Module1.GetRippingThread2MessageMap(null));
 
         for (int i = 0; i < 6; i++)
-            Native.SetInt(Module1.elt(), 4 * i, 100 + i);
+            Native.SetInt(Module1.GetCurrentConfig(), 4 * i, 100 + i);
         Module1.LoadRecordingConfig((CRippingThread*)thread);
         Assert.Equal(new[] { 104, 103, 102, 105, 101, 100 }, new[] { Native.Int(thread, 764), Native.Int(thread, 768), Native.Int(thread, 772), Native.Int(thread, 776), Native.Int(thread, 780), Native.Int(thread, 784) });
         Assert.Equal(104, *(ushort*)Module1.GetRecordingWaveFormat((CRippingThread2*)inner));

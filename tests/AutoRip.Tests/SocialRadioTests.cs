@@ -14,7 +14,7 @@ public unsafe class SocialRadioTests
     public void SocialRadiosRunThroughTheManagerAndReachTheHost()
     {
         CRadioRipManager* manager = Manager(out RadioBussinessLogic bridge, out HostInterfaces host);
-        Native.SetInt(Module1.elt(), 52, 1);
+        Native.SetInt(Module1.GetCurrentConfig(), 52, 1);
         Assert.True(bridge.StartSocialRadios());
         Native.AddDownload(manager, 1);
         Native.AddDownload(manager, 2);
@@ -45,7 +45,7 @@ public unsafe class SocialRadioTests
             "OnSocialRadioUpdateFinished", "OnSocialRadioDownloadedBytes 30000",
             "setActionStatus active autorip-radiorip True", "setActionStatus passive autorip-radiorip True",
             "setActionStatus active autorip-radiorip False", "setActionStatus passive autorip-radiorip True" }, HostLog.Lines);
-        Native.SetInt(Module1.elt(), 52, 0);
+        Native.SetInt(Module1.GetCurrentConfig(), 52, 0);
     }
 
     [Fact]
@@ -65,7 +65,7 @@ public unsafe class SocialRadioTests
     {
         CRadioRipManager* manager = Manager(out RadioBussinessLogic bridge, out HostInterfaces host);
         var actions = TormeraComponents.TormeraActionsMaster.Instance.Actions;
-        Native.SetInt(Module1.elt(), 52, 1);
+        Native.SetInt(Module1.GetCurrentConfig(), 52, 1);
         Native.SetInt(manager, 80, 1);
         Module1.UpdateActionStatuses(manager);
         Assert.False(((HostAction)actions["active autorip-radiorip"]).Enabled);
@@ -76,7 +76,7 @@ public unsafe class SocialRadioTests
 
         Assert.True(Module1.IsCaptureActive(manager, CaptureCoreCategory.CaptureCoreCategory_Radio));
         Assert.False(Module1.IsCaptureActive(manager, (CaptureCoreCategory)1));
-        Native.SetInt(Module1.elt(), 52, 0);
+        Native.SetInt(Module1.GetCurrentConfig(), 52, 0);
         Assert.False(Module1.IsCaptureActive(manager, CaptureCoreCategory.CaptureCoreCategory_Radio));
     }
 }
