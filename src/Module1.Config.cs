@@ -72,12 +72,12 @@ internal unsafe partial class Module1
 
 	/// The strings of the base event (0 to 28) and of its position (32) start empty, the
 	/// position's counters at zero.
-	internal static unsafe BroadcastTrackEvent_Base* dgo(BroadcastTrackEvent_Base* @this) {
+	internal static unsafe BroadcastTrackEvent_Base* ConstructTrackEventBase(BroadcastTrackEvent_Base* @this) {
         *@this = default(BroadcastTrackEvent_Base);
         return @this;
 	}
 
-	internal static unsafe void dgr(BroadcastTrackEvent_Base* @this) {
+	internal static unsafe void DestroyTrackEventBase(BroadcastTrackEvent_Base* @this) {
         for (int offset = 0; offset <= 24; offset += 4) {
             DestroyCString((ATL.af*)((nint)@this + offset));
         }
@@ -85,20 +85,20 @@ internal unsafe partial class Module1
 	}
 
 	/// MP3_BUFFER: its data at 0, the data's size at 4.
-	internal static unsafe void ctn(MP3_BUFFER* @this) {
+	internal static unsafe void DestroyMp3Buffer(MP3_BUFFER* @this) {
         delete((void*)*(uint*)@this, *(uint*)((nint)@this + 4));
         *(uint*)@this = 0;
 	}
 
 	/// CReportServerChanges: five strings after its vtable.
-	internal static unsafe void epx(CReportServerChanges* @this) {
+	internal static unsafe void DestroyReportServerChanges(CReportServerChanges* @this) {
         for (int offset = 4; offset < 24; offset += 4) {
             DestroyCString((ATL.af*)((nint)@this + offset));
         }
 	}
 
 	/// Destroys the three strings crn copies; flag 1 also frees the track.
-	internal static unsafe void crs(RT_Track* @this, uint flags) {
+	internal static unsafe void DestroyRtTrack(RT_Track* @this, uint flags) {
         DestroyCString((ATL.af*)@this);
         DestroyCString((ATL.af*)((nint)@this + 4));
         DestroyCString((ATL.af*)((nint)@this + 8));

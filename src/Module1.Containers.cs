@@ -274,7 +274,7 @@ internal partial class Module1
         RT_Track* first = (RT_Track*)*(int*)vector;
         for (RT_Track* track = first; track != last; track = (RT_Track*)((byte*)track + 12))
         {
-            crs(track, 0U);
+            DestroyRtTrack(track, 0U);
         }
         *(int*)((byte*)vector + 4) = *(int*)vector;
     }
@@ -367,7 +367,7 @@ internal partial class Module1
             RT_Track* first = (RT_Track*)*(int*)vector;
             for (RT_Track* track = first; track != last; track = (RT_Track*)((byte*)track + 12))
             {
-                crs(track, 0U);
+                DestroyRtTrack(track, 0U);
             }
             // 12 is the byte size of one RT_Track, matching the 12-byte stride in the loop above.
             uint capacity = (uint)((*(int*)((byte*)vector + 8) - *(int*)vector) / 12);

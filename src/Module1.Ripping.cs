@@ -29,13 +29,13 @@ internal unsafe partial class Module1
 	/// Return Type: void
 	///endEvent: BroadcastTrackEnd_Shoutcast_Event*
 	internal static unsafe void DestroyShoutcastTrackEndEvent(BroadcastTrackEnd_Shoutcast_Event* endEvent) {
-        dgr((BroadcastTrackEvent_Base*)endEvent);
+        DestroyTrackEventBase((BroadcastTrackEvent_Base*)endEvent);
 	}
 	
 	/// Return Type: void
 	///endEvent: BroadcastTrackEnd_Fingerprint_Event*
 	internal static unsafe void DestroyFingerprintTrackEndEvent(BroadcastTrackEnd_Fingerprint_Event* endEvent) {
-        dgr((BroadcastTrackEvent_Base*)endEvent);
+        DestroyTrackEventBase((BroadcastTrackEvent_Base*)endEvent);
 	}
 
     [SecuritySafeCritical]
@@ -562,7 +562,7 @@ internal unsafe partial class Module1
         // when it was allocated. The slot at offset 8 is then cleared.
         BroadcastTrackEndEvent* ev = *(BroadcastTrackEndEvent**)@this;
         if (ev != null) {
-            dgr((BroadcastTrackEvent_Base*)ev);
+            DestroyTrackEventBase((BroadcastTrackEvent_Base*)ev);
             delete((void*)ev, 96u);
         }
         *(long*)((nint)@this + 8) = 0L;
@@ -745,7 +745,7 @@ internal unsafe partial class Module1
         bool constructed = false;
         try {
             if (pEvent != null) {
-                dgo((BroadcastTrackEvent_Base*)pEvent);
+                ConstructTrackEventBase((BroadcastTrackEvent_Base*)pEvent);
                 eventCopy = pEvent;
             }
             constructed = true;
@@ -795,7 +795,7 @@ internal unsafe partial class Module1
         bool constructed = false;
         try {
             if (pEvent != null) {
-                dgo((BroadcastTrackEvent_Base*)pEvent);
+                ConstructTrackEventBase((BroadcastTrackEvent_Base*)pEvent);
                 eventCopy = pEvent;
             }
             constructed = true;
@@ -1035,7 +1035,7 @@ internal unsafe partial class Module1
         bool constructed = false;
         try {
             if (pEvent != null) {
-                dgo((BroadcastTrackEvent_Base*)pEvent);
+                ConstructTrackEventBase((BroadcastTrackEvent_Base*)pEvent);
                 eventCopy = pEvent;
             }
             constructed = true;

@@ -258,7 +258,7 @@ internal partial class Module1
 
   internal static unsafe CRuntimeClass* GetRipPageRuntimeClass() => Module1.epo();
 
-  internal static unsafe void dci(sAUDIO_DEVICE* e) => Module1.chj((std.cs*) e, true, 0U);
+  internal static unsafe void DestroyAudioDevice(sAUDIO_DEVICE* e) => Module1.chj((std.cs*) e, true, 0U);
 
   internal static unsafe AFX_MSGMAP* GetRipPageMessageMap(CRipPage* e) => Module1.dcl();
 
@@ -339,7 +339,7 @@ internal partial class Module1
       Module1.eol((CDecoderManager*) ((IntPtr) e + 616), pBuffer);
     if (pBuffer != (MP3_BUFFER*) null)
     {
-      Module1.ctn(pBuffer);
+      Module1.DestroyMp3Buffer(pBuffer);
       // 40 is the size of MP3_BUFFER for sized delete.
       Module1.delete((void*) pBuffer, 40U);
     }
@@ -384,15 +384,15 @@ internal partial class Module1
     return e;
   }
 
-  internal static unsafe void ddp(ConverterDefs.ConverterFileProperties* e) => Module1.DestroyCString((ATL.af*) e);
+  internal static unsafe void DestroyConverterFileProperties(ConverterDefs.ConverterFileProperties* e) => Module1.DestroyCString((ATL.af*) e);
 
-  internal static unsafe void ddq(boost.ck* e)
+  internal static unsafe void DestroySharedPtr(boost.ck* e)
   {
     boost.detail.shared_count* sharedCount = (boost.detail.shared_count*) ((IntPtr) e + 4);
     // An empty shared_count (0) has no control block to release.
     if (*(int*) sharedCount == 0)
       return;
-    Module1.cev(*(int*) sharedCount);
+    Module1.ReleaseSharedCount(*(int*) sharedCount);
   }
 
   /// <summary>
@@ -451,11 +451,11 @@ internal partial class Module1
     return (std.cz*) block;
   }
 
-  internal static unsafe void ddz(CRipperDllApp* e) => Module1.eps((CWinApp*) e);
+  internal static unsafe void DestroyRipperDllApp(CRipperDllApp* e) => Module1.DestroyWinApp((CWinApp*) e);
 
-  internal static unsafe int dec(CRipperDllApp* f, CException* e, tagMSG* pMsg)
+  internal static unsafe int RipperDllAppProcessWndProcException(CRipperDllApp* f, CException* e, tagMSG* pMsg)
   {
-    int result = Module1.epr(e, pMsg);
+    int result = Module1.WinAppProcessWndProcException(e, pMsg);
     return result;
   }
 
@@ -663,7 +663,7 @@ internal partial class Module1
   {
     if (pChange != (CReportServerChanges*) null)
     {
-      Module1.epx(pChange);
+      Module1.DestroyReportServerChanges(pChange);
       Module1.delete((void*) pChange, 24U);
     }
   }

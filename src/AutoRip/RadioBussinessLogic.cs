@@ -144,7 +144,7 @@ namespace AutoRip
             }
             else if (pMp3Buffer != null)
             {
-                Module1.ctn(pMp3Buffer);
+                Module1.DestroyMp3Buffer(pMp3Buffer);
                 // 40 is the byte size passed with the native delete of the buffer.
                 Module1.delete(pMp3Buffer, 40u);
                 pMp3Buffer = null;

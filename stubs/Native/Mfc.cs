@@ -137,12 +137,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// CWinApp's destructor: its flag word at 172 is cleared.
     /// </summary>
-    internal static void eps(CWinApp* app) => *(int*)((byte*)app + 172) = 0;
+    internal static void DestroyWinApp(CWinApp* app) => *(int*)((byte*)app + 172) = 0;
 
     /// <summary>
     /// CWinApp::ProcessWndProcException: -1 fails a WM_CREATE, any other message gets 0.
     /// </summary>
-    internal static int epr(CException* e, tagMSG* msg) => *(uint*)((byte*)msg + 4) == 1u ? -1 : 0;
+    internal static int WinAppProcessWndProcException(CException* e, tagMSG* msg) => *(uint*)((byte*)msg + 4) == 1u ? -1 : 0;
 
     /// <summary>
     /// CMap::RemoveAll once the count is zero: the hash table (at 4, size at 8) and the free list go.

@@ -202,7 +202,7 @@ internal unsafe partial class Module1
     /// boost's shared_count release: the use count at 4 drops; at zero the weak count at 8 drops,
     /// and at zero the 12-byte count block is freed.
     /// </summary>
-    internal static void cev(int countBlock)
+    internal static void ReleaseSharedCount(int countBlock)
     {
         int* counts = (int*)countBlock;
         if (--counts[1] == 0 && --counts[2] == 0)
