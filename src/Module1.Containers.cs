@@ -7,7 +7,7 @@ internal partial class Module1
     /// Copies the chosen station into the dialog and refreshes it. A null psh leaves the dialog
     /// untouched.
     /// </summary>
-    internal static unsafe void cnk(
+    internal static unsafe void SetStation(
                                     CDlgStation* dialog,
                                     CShoutcastItem* psh)
     {
@@ -20,7 +20,7 @@ internal partial class Module1
             eic((CWnd*)dialog, 0);
         }
     }
-    internal static unsafe void cnn(
+    internal static unsafe void ValidateStation(
                                    CDlgStation* dialog)
     {
         // The field at offset 468 is cleared first. It is only set to resource text 5056 when the
@@ -49,11 +49,11 @@ internal partial class Module1
     {
         // Both handlers share the same re-validation so the state stays consistent whichever event
         // fires.
-        cnn(dialog);
+        ValidateStation(dialog);
     }
     internal static unsafe void cnp(CDlgStation* dialog)
     {
-        cnn(dialog);
+        ValidateStation(dialog);
     }
     internal static unsafe void cod(std.hs* stream)
     {
@@ -777,7 +777,7 @@ internal partial class Module1
     /// Every field starts at int.MaxValue. The two 64-bit fields hold the same value, not the
     /// 64-bit maximum.
     /// </summary>
-    internal static unsafe Fingerprint.FingerprintCutInformation* csa(
+    internal static unsafe Fingerprint.FingerprintCutInformation* InitFingerprintCutInformation(
                                                                      Fingerprint.FingerprintCutInformation* info)
     {
         *(int*)info = int.MaxValue;
@@ -1088,7 +1088,7 @@ internal partial class Module1
     /// Pushes the association onto the free list at offset 16 and decrements the count at 12. When
     /// the count reaches zero, cwf runs.
     /// </summary>
-    internal static unsafe void cwm(hc* map, hc.CAssoc* association)
+    internal static unsafe void FreeAssoc(hc* map, hc.CAssoc* association)
     {
         *(int*)((byte*)association + 8) = *(int*)((byte*)map + 16);
         *(int*)((byte*)map + 16) = (int)association;
@@ -1101,7 +1101,7 @@ internal partial class Module1
     /// <summary>
     /// Compares two values for equality. A null pointer on either side throws instead of returning.
     /// </summary>
-    internal static unsafe int cwo(uint* pElement1, uint* pElement2)
+    internal static unsafe int CompareElementsEqual(uint* pElement1, uint* pElement2)
     {
         int valid;
         if (pElement1 != null && pElement2 != null)
@@ -1133,7 +1133,7 @@ internal partial class Module1
     /// Stores when archive flag bit 1 is clear and loads otherwise. A null buffer is accepted only
     /// when nCount is 0.
     /// </summary>
-    internal static unsafe void cwp(
+    internal static unsafe void SerializeUInts(
                                    CArchive* ar,
                                    uint* pElements,
                                    int nCount)
@@ -1211,10 +1211,10 @@ internal partial class Module1
         }
     }
     /// <summary>
-    /// Same chunked store and load as cwp, but applied to the raw 4-byte pointer values, not the
-    /// objects they point to.
+    /// Same chunked store and load as SerializeUInts, but applied to the raw 4-byte pointer values,
+    /// not the objects they point to.
     /// </summary>
-    internal static unsafe void cwq(CArchive* ar, CRadioRipTrack** pElements, int nCount)
+    internal static unsafe void SerializeRadioRipTracks(CArchive* ar, CRadioRipTrack** pElements, int nCount)
     {
         int valid;
         if (nCount != 0 && pElements == null)

@@ -5,7 +5,7 @@ using System.Security;
 
 internal partial class Module1
 {
-  internal static unsafe int cwt(CCriticalSection* e)
+  internal static unsafe int InitCriticalSection(CCriticalSection* e)
   {
     uint result = Module1.InitializeCriticalSectionAndSpinCount((_RTL_CRITICAL_SECTION*) ((IntPtr) e + 8), 0U);
     if (result == 0U)
@@ -17,7 +17,7 @@ internal partial class Module1
     return 0;
   }
 
-  internal static unsafe void cwz(CReporterQueue* e)
+  internal static unsafe void ResetQueueEvent(CReporterQueue* e)
   {
     Module1.ResetEvent(*(int*) ((IntPtr) e + 40 + *(int*) ((IntPtr) e + 8) * 4));
   }
@@ -154,7 +154,7 @@ internal partial class Module1
     return result;
   }
 
-  internal static unsafe int czu(CRTSocket* e, std.cj* buff, uint nLength)
+  internal static unsafe int SendString(CRTSocket* e, std.cj* buff, uint nLength)
   {
     // Small-string layout: when the capacity at +20 is 16 or more, the text is on the heap and the
     // first word points to it. Otherwise the characters are stored inline in the object.
@@ -705,7 +705,7 @@ internal partial class Module1
       wishTrackChange.title = new string(Module1.GetString((ATL.ah*) ((IntPtr) trackChange + 4)));
       std.cj* tags = (std.cj*) ((IntPtr) trackChange + 16);
       // The tags field is a narrow std::string at +16, read with the same inline or heap rule as
-      // in czu.
+      // in SendString.
       sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) tags + 20) ? (sbyte*) *(int*) tags : (sbyte*) tags;
       wishTrackChange.tagschanged = new string(pstr);
     }

@@ -36,19 +36,19 @@ public unsafe class ModuleTests
             new[] { AutoRipFileProperties.EncodeType.ET_1, AutoRipFileProperties.EncodeType.ET_2, (AutoRipFileProperties.EncodeType)0, (AutoRipFileProperties.EncodeType)9 }.Select(Module1.EncodeType_to_ECustomFormat).ToArray());
         Assert.Equal(new[] { false, true, true, true, false, false }, new[] { 14, 15, 16, 17, 18, -15 }.Select(Module1.cpd).ToArray());
 
-        byte* info = (byte*)Module1.csa(Native.New<Fingerprint.FingerprintCutInformation>());
+        byte* info = (byte*)Module1.InitFingerprintCutInformation(Native.New<Fingerprint.FingerprintCutInformation>());
         Assert.Equal(new long[] { int.MaxValue, int.MaxValue, int.MaxValue, int.MaxValue, int.MaxValue, int.MaxValue, int.MaxValue },
             new long[] { Native.Int(info, 0), Native.Int(info, 4), Native.Int(info, 8), Native.Int(info, 12), Native.Int(info, 16), *(long*)(info + 24), *(long*)(info + 32) });
 
         CCriticalSection* section = Native.New<CCriticalSection>();
-        Assert.Equal(0, Module1.cwt(section));
-        Assert.Equal(unchecked((int)0x80070057), Module1.cwt(null));
+        Assert.Equal(0, Module1.InitCriticalSection(section));
+        Assert.Equal(unchecked((int)0x80070057), Module1.InitCriticalSection(null));
 
         CReporterQueue* queue = Native.New<CReporterQueue>();
         Native.SetInt(queue, 40, Module1.CreateEventW(true));
         Native.SetInt(queue, 44, Module1.CreateEventW(true));
         Native.SetInt(queue, 8, 1);
-        Module1.cwz(queue);
+        Module1.ResetQueueEvent(queue);
         Assert.Equal(new[] { 0u, 258u }, new[] { Module1.WaitForSingleObject(Native.Int(queue, 40), 0), Module1.WaitForSingleObject(Native.Int(queue, 44), 0) });
 
         Module1.SET_CUSTOMPLAYER_PLAYINGSTATE(true);
@@ -81,7 +81,7 @@ public unsafe class ModuleTests
         foreach (string sent in new[] { "hello", "a string longer than fifteen" })
         {
             Module1.coq(text, (sbyte*)Marshal.StringToHGlobalAnsi(sent));
-            Assert.Equal(sent.Length, Module1.czu(rtSocket, text, (uint)sent.Length));
+            Assert.Equal(sent.Length, Module1.SendString(rtSocket, text, (uint)sent.Length));
             var received = new byte[sent.Length];
             Assert.Equal(sent.Length, server.Receive(received));
             Assert.Equal(sent, System.Text.Encoding.ASCII.GetString(received));

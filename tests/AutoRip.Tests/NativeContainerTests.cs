@@ -148,8 +148,8 @@ public unsafe class NativeContainerTests
         uint* one = (uint*)Native.New<uint>(), two = (uint*)Native.New<uint>();
         *one = 1;
         *two = 2;
-        Assert.Equal(new[] { 1, 0 }, new[] { Module1.cwo(one, one), Module1.cwo(one, two) });
-        Assert.Throws<ArgumentException>(() => Module1.cwo(null, one));
+        Assert.Equal(new[] { 1, 0 }, new[] { Module1.CompareElementsEqual(one, one), Module1.CompareElementsEqual(one, two) });
+        Assert.Throws<ArgumentException>(() => Module1.CompareElementsEqual(null, one));
     }
 
     private delegate void FreeAssoc(void* map, void* assoc);
@@ -159,7 +159,7 @@ public unsafe class NativeContainerTests
     {
         var forms = new FreeAssoc[] {
             (m, a) => Module1.FreeAssoc((ll*)m, (ll.CAssoc*)a), (m, a) => Module1.FreeAssoc((lu*)m, (lu.CAssoc*)a),
-            (m, a) => Module1.FreeAssoc((lv*)m, (lv.CAssoc*)a), (m, a) => Module1.cwm((hc*)m, (hc.CAssoc*)a) };
+            (m, a) => Module1.FreeAssoc((lv*)m, (lv.CAssoc*)a), (m, a) => Module1.FreeAssoc((hc*)m, (hc.CAssoc*)a) };
         foreach (FreeAssoc free in forms)
         {
             byte* map = (byte*)Module1.@new(24), block = (byte*)Module1.@new(36);

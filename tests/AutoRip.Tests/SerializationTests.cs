@@ -13,8 +13,8 @@ public unsafe class SerializationTests
             ((ar, p, n) => Module1.SerializeFingerprintBeginEvents(ar, (BroadcastTrackBegin_Fingerprint_Event**)p, n), 4),
             ((ar, p, n) => Module1.SerializeLocalTrackEndEvents(ar, (Local_BroadcastTrackEndEvent**)p, n), 4),
             ((ar, p, n) => Module1.SerializeLocalTrackBeginEvents(ar, (Local_BroadcastTrackBeginEvent**)p, n), 4),
-            ((ar, p, n) => Module1.cwp(ar, (uint*)p, n), 4),
-            ((ar, p, n) => Module1.cwq(ar, (CRadioRipTrack**)p, n), 4) };
+            ((ar, p, n) => Module1.SerializeUInts(ar, (uint*)p, n), 4),
+            ((ar, p, n) => Module1.SerializeRadioRipTracks(ar, (CRadioRipTrack**)p, n), 4) };
         foreach ((Serialize serialize, int size) in serializers)
         {
             byte* data = (byte*)Module1.@new((uint)(3 * size)), back = (byte*)Module1.@new((uint)(3 * size));

@@ -34,14 +34,14 @@ public unsafe class WishlistAndDialogTests
         CShoutcastItem* station = Native.New<CShoutcastItem>();
         Module1.SetCString((ATL.af*)station, "Radio One");
         Native.SetInt(station, 4, 42);
-        Module1.cnk(dialog, station);
-        Module1.cnk(dialog, null);
+        Module1.SetStation(dialog, station);
+        Module1.SetStation(dialog, null);
         Assert.Equal("Radio One", Native.Text((byte*)dialog + 464));
         Assert.Equal(42, Native.Int(dialog, 472));
 
         int button = Native.Int(Module1.ehx((CWnd*)dialog, 1), 32);
         Module1.SetCString((ATL.af*)((byte*)dialog + 468), "stale");
-        Module1.cnn(dialog);
+        Module1.ValidateStation(dialog);
         Assert.Equal("", Native.Text((byte*)dialog + 468));
         Assert.False(Module1.GetWindow(button).Enabled);
 
