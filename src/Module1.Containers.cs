@@ -14,10 +14,10 @@ internal partial class Module1
         if (psh != null)
         {
             // The string is assigned before the int copied from psh + 4. Both are stored before
-            // eic so the refresh sees the new station.
+            // UpdateData so the refresh sees the new station.
             AssignCString((ATL.af*)((byte*)dialog + 464), (ATL.af*)psh);
             *(int*)((byte*)dialog + 472) = *(int*)((byte*)psh + 4);
-            eic((CWnd*)dialog, 0);
+            UpdateData((CWnd*)dialog, 0);
         }
     }
     internal static unsafe void ValidateStation(
@@ -42,8 +42,8 @@ internal partial class Module1
         {
             enable = 1;
         }
-        ehy(ehx((CWnd*)dialog, 1), enable);
-        eic((CWnd*)dialog, 0);
+        EnableWindow(GetDlgItem((CWnd*)dialog, 1), enable);
+        UpdateData((CWnd*)dialog, 0);
     }
     internal static unsafe void cno(CDlgStation* dialog)
     {
@@ -1177,7 +1177,7 @@ internal partial class Module1
                 {
                     chunk = 536870911U;
                 }
-                emf(ar, (void*)current, chunk * 4U);
+                WriteArchive(ar, (void*)current, chunk * 4U);
                 remaining = remaining - chunk;
                 current = (uint*)((byte*)current + (int)(chunk * 4U));
             }
@@ -1198,7 +1198,7 @@ internal partial class Module1
                     chunk = 536870911U;
                 }
                 uint byteCount = chunk * 4U;
-                uint bytesRead = eme(ar, (void*)current, byteCount);
+                uint bytesRead = ReadArchive(ar, (void*)current, byteCount);
                 // A short read throws an archive exception, so the caller never sees a partly
                 // filled array as a success.
                 if (bytesRead != byteCount)
@@ -1253,7 +1253,7 @@ internal partial class Module1
                 {
                     chunk = 536870911U;
                 }
-                emf(ar, (void*)current, chunk * 4U);
+                WriteArchive(ar, (void*)current, chunk * 4U);
                 remaining = remaining - chunk;
                 current = (CRadioRipTrack**)((byte*)current + (int)(chunk * 4U));
             }
@@ -1274,7 +1274,7 @@ internal partial class Module1
                     chunk = 536870911U;
                 }
                 uint byteCount = chunk * 4U;
-                uint bytesRead = eme(ar, (void*)current, byteCount);
+                uint bytesRead = ReadArchive(ar, (void*)current, byteCount);
                 if (bytesRead != byteCount)
                 {
                     AfxThrowArchiveException(3, 0);

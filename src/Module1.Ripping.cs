@@ -400,7 +400,7 @@ internal unsafe partial class Module1
                 else {
                     nElementBatch = 14128181u;
                 }
-                emf(ar, (void*)pElementStart, nElementBatch * 152u);
+                WriteArchive(ar, (void*)pElementStart, nElementBatch * 152u);
                 nElements = nElements - nElementBatch;
                 pElementStart = (CCutTrack*)((nint)pElementStart + (int)(nElementBatch * 152u));
             }
@@ -417,7 +417,7 @@ internal unsafe partial class Module1
                     nElementBatch = 14128181u;
                 }
                 uint nBytes = nElementBatch * 152u;
-                uint nElementsBytesRead = eme(ar, (void*)pElementStart, nBytes);
+                uint nElementsBytesRead = ReadArchive(ar, (void*)pElementStart, nBytes);
                 // A short read means the archive ended before nCount elements arrived. This throws
                 // instead of leaving the rest of the array half filled.
                 if (nElementsBytesRead != nBytes) {
@@ -458,7 +458,7 @@ internal unsafe partial class Module1
                 else {
                     nElementBatch = 536870911u;
                 }
-                emf(ar, (void*)pElementStart, nElementBatch * 4u);
+                WriteArchive(ar, (void*)pElementStart, nElementBatch * 4u);
                 nElements = nElements - nElementBatch;
                 pElementStart = (BroadcastTrackBegin_Fingerprint_Event**)((nint)pElementStart + (int)(nElementBatch * 4u));
             }
@@ -475,7 +475,7 @@ internal unsafe partial class Module1
                     nElementBatch = 536870911u;
                 }
                 uint nBytes = nElementBatch * 4u;
-                uint nElementsBytesRead = eme(ar, (void*)pElementStart, nBytes);
+                uint nElementsBytesRead = ReadArchive(ar, (void*)pElementStart, nBytes);
                 if (nElementsBytesRead != nBytes) {
                     AfxThrowArchiveException(3, 0);
                 }
@@ -870,7 +870,7 @@ internal unsafe partial class Module1
                 else {
                     nElementBatch = 536870911u;
                 }
-                emf(ar, (void*)pElementStart, nElementBatch * 4u);
+                WriteArchive(ar, (void*)pElementStart, nElementBatch * 4u);
                 nElements = nElements - nElementBatch;
                 pElementStart = (Local_BroadcastTrackEndEvent**)((nint)pElementStart + (int)(nElementBatch * 4u));
             }
@@ -887,7 +887,7 @@ internal unsafe partial class Module1
                     nElementBatch = 536870911u;
                 }
                 uint nBytes = nElementBatch * 4u;
-                uint nElementsBytesRead = eme(ar, (void*)pElementStart, nBytes);
+                uint nElementsBytesRead = ReadArchive(ar, (void*)pElementStart, nBytes);
                 if (nElementsBytesRead != nBytes) {
                     AfxThrowArchiveException(3, 0);
                 }
@@ -925,7 +925,7 @@ internal unsafe partial class Module1
                 else {
                     nElementBatch = 536870911u;
                 }
-                emf(ar, (void*)pElementStart, nElementBatch * 4u);
+                WriteArchive(ar, (void*)pElementStart, nElementBatch * 4u);
                 nElements = nElements - nElementBatch;
                 pElementStart = (Local_BroadcastTrackBeginEvent**)((nint)pElementStart + (int)(nElementBatch * 4u));
             }
@@ -942,7 +942,7 @@ internal unsafe partial class Module1
                     nElementBatch = 536870911u;
                 }
                 uint nBytes = nElementBatch * 4u;
-                uint nElementsBytesRead = eme(ar, (void*)pElementStart, nBytes);
+                uint nElementsBytesRead = ReadArchive(ar, (void*)pElementStart, nBytes);
                 if (nElementsBytesRead != nBytes) {
                     AfxThrowArchiveException(3, 0);
                 }

@@ -23,7 +23,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Reads up to count bytes at the cursor; returns how many there were.
     /// </summary>
-    internal static uint eme(CArchive* ar, void* target, uint count)
+    internal static uint ReadArchive(CArchive* ar, void* target, uint count)
     {
         uint* stream = (uint*)ar;
         uint available = Math.Min(count, stream[1] - stream[2]);
@@ -35,7 +35,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Writes count bytes at the cursor, growing the buffer as needed.
     /// </summary>
-    internal static void emf(CArchive* ar, void* source, uint count)
+    internal static void WriteArchive(CArchive* ar, void* source, uint count)
     {
         uint* stream = (uint*)ar;
         uint end = stream[2] + count;
@@ -54,7 +54,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// GetDlgItem: each item of a dialog is one child window, made on first use.
     /// </summary>
-    internal static CWnd* ehx(CWnd* dialog, int id)
+    internal static CWnd* GetDlgItem(CWnd* dialog, int id)
     {
         long key = ((long)(uint)dialog << 32) | (uint)id;
         IntPtr item;
@@ -70,7 +70,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// EnableWindow: nonzero when the window was disabled before.
     /// </summary>
-    internal static int ehy(CWnd* window, int enable)
+    internal static int EnableWindow(CWnd* window, int enable)
     {
         Window w = GetWindow(*(int*)((byte*)window + 32));
         bool wasDisabled = !w.Enabled;
@@ -81,7 +81,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// UpdateData: with no data exchange of its own the dialog's data is always valid.
     /// </summary>
-    internal static int eic(CWnd* window, int saveAndValidate) => 1;
+    internal static int UpdateData(CWnd* window, int saveAndValidate) => 1;
 
     /// <summary>
     /// CWnd::OnSize: the default window procedure does nothing for WM_SIZE.

@@ -39,7 +39,7 @@ public unsafe class WishlistAndDialogTests
         Assert.Equal("Radio One", Native.Text((byte*)dialog + 464));
         Assert.Equal(42, Native.Int(dialog, 472));
 
-        int button = Native.Int(Module1.ehx((CWnd*)dialog, 1), 32);
+        int button = Native.Int(Module1.GetDlgItem((CWnd*)dialog, 1), 32);
         Module1.SetCString((ATL.af*)((byte*)dialog + 468), "stale");
         Module1.ValidateStation(dialog);
         Assert.Equal("", Native.Text((byte*)dialog + 468));
