@@ -186,7 +186,7 @@ internal unsafe partial class Module1
 	internal static unsafe void DestroyRipPageMembers(CRipPage* page) {
         FreeBridgeHandle((ha*)((nint)page + 592));
         FreeDataModelHandle((ky*)((nint)page + 596));
-        eoj((CDecoderManager*)((nint)page + 616));
+        StopDecoder((CDecoderManager*)((nint)page + 616));
 	}
 
 	internal static void cup(int handle) => CloseHandle(handle);

@@ -143,7 +143,7 @@ internal unsafe partial class Module1
 	
 	/// Return Type: DWORD
 	internal static unsafe uint GetServerIp(CRipperBase* that) {
-        uint ret = ert((CServerInfo*)*(uint*)((nint)that + 256));
+        uint ret = GetServerInfoIp((CServerInfo*)*(uint*)((nint)that + 256));
         return ret;
 	}
 	
@@ -626,14 +626,14 @@ internal unsafe partial class Module1
         ATL.af* currentName = (ATL.af*)((nint)@this - 72 + 800);
         // 1 is returned only when currentName is replaced. A name is stored when currentName
         // passes IsCStringEmpty. Otherwise it is stored only when CompareCString reports a
-        // difference and eso returns false.
+        // difference and IsSameTrackName returns false.
         if (!IsCStringEmpty((ATL.ah*)strTrackName)) {
             if (IsCStringEmpty((ATL.ah*)currentName)) {
                 AssignCString(currentName, strTrackName);
                 ret = 1;
             }
             else if (CompareCString(currentName, GetString((ATL.ah*)strTrackName)) != 0 
-                        && !eso((CTrackNameParser*)((nint)@this - 72 + 144), strTrackName, currentName)) {
+                        && !IsSameTrackName((CTrackNameParser*)((nint)@this - 72 + 144), strTrackName, currentName)) {
                 AssignCString(currentName, strTrackName);
                 ret = 1;
             }
@@ -658,16 +658,16 @@ internal unsafe partial class Module1
 	internal static unsafe void EvaluateStreamQuality(CRippingThread* @this, CRippingMP3Stream* mp3Stream, CSHServerInfo.StreamType* stType, uint* ui1, uint* ui2, ushort* qualityCode, int* silenceQualityThresholdLevel) {
         int retQlty = -2;
         *silenceQualityThresholdLevel = 30;
-        // Stream type 2 uses esj with a threshold of 15. Every other stream type starts at 30,
-        // which esi receives by pointer and may change.
+        // Stream type 2 uses GetStreamQuality with a threshold of 15. Every other stream type
+        // starts at 30, which GetStreamQualityAndThreshold receives by pointer and may change.
         if (*(int*)stType == 2) {
-            retQlty = esj((CRTMP3Stream*)mp3Stream, ui1, ui2);
+            retQlty = GetStreamQuality((CRTMP3Stream*)mp3Stream, ui1, ui2);
             *silenceQualityThresholdLevel = 15;
         }
         else {
-            retQlty = esi((CRTMP3Stream*)mp3Stream, ui1, ui2, silenceQualityThresholdLevel);
+            retQlty = GetStreamQualityAndThreshold((CRTMP3Stream*)mp3Stream, ui1, ui2, silenceQualityThresholdLevel);
         }
-        *qualityCode = dou(@this, retQlty);
+        *qualityCode = ToQualityCode(@this, retQlty);
 	}
 	
 	/// Return Type: BroadcastTrackBegin_Fingerprint_Event*

@@ -303,12 +303,12 @@ internal partial class Module1
     int deviceId = Module1.GetChosenAudioDevice();
     if (Module1.IsDefaultAudioDeviceUsed() == flag)
     {
-      Module1.emb((CDecoderManager*) ((IntPtr) e + 616), 0);
+      Module1.SetDecoderDevice((CDecoderManager*) ((IntPtr) e + 616), 0);
     }
     else
     {
       *(int*) ((IntPtr) e + 612) = deviceId;
-      Module1.emb((CDecoderManager*) ((IntPtr) e + 616), *(int*) ((IntPtr) e + 612));
+      Module1.SetDecoderDevice((CDecoderManager*) ((IntPtr) e + 616), *(int*) ((IntPtr) e + 612));
     }
     return 0;
   }
@@ -336,7 +336,7 @@ internal partial class Module1
   {
     MP3_BUFFER* pBuffer = (MP3_BUFFER*) wParam;
     if (0 == *(byte*) ((IntPtr) e + 588))
-      Module1.eol((CDecoderManager*) ((IntPtr) e + 616), pBuffer);
+      Module1.PlayDecoderBuffer((CDecoderManager*) ((IntPtr) e + 616), pBuffer);
     if (pBuffer != (MP3_BUFFER*) null)
     {
       Module1.DestroyMp3Buffer(pBuffer);
@@ -352,10 +352,10 @@ internal partial class Module1
   internal static unsafe void RipPageSetPaused(CRipPage* e, [MarshalAs(UnmanagedType.U1)] bool pause)
   {
     *(bool*) ((IntPtr) e + 588) = pause;
-    Module1.eok((CDecoderManager*) ((IntPtr) e + 616), *(byte*) ((IntPtr) e + 588) != (byte) 0);
+    Module1.PauseDecoder((CDecoderManager*) ((IntPtr) e + 616), *(byte*) ((IntPtr) e + 588) != (byte) 0);
   }
 
-  internal static unsafe void RipPageStopPlayback(CRipPage* e) => Module1.eoj((CDecoderManager*) ((IntPtr) e + 616));
+  internal static unsafe void RipPageStopPlayback(CRipPage* e) => Module1.StopDecoder((CDecoderManager*) ((IntPtr) e + 616));
 
   /// <summary>
   /// The field holds a GCHandle stored as an int. Target is null if nothing was assigned.

@@ -24,13 +24,13 @@ internal unsafe partial class Module1
 
     internal static void ResetRequestNumber(CRipperBase* ripper) => *(int*)((byte*)ripper + 288) = 0;
 
-    internal static uint ert(CServerInfo* info) => *(uint*)((byte*)info + 8);
+    internal static uint GetServerInfoIp(CServerInfo* info) => *(uint*)((byte*)info + 8);
 
-    internal static ushort dou(CRippingThread* thread, int quality) => (ushort)quality;
+    internal static ushort ToQualityCode(CRippingThread* thread, int quality) => (ushort)quality;
 
-    internal static int esi(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate, int* silenceQualityThresholdLevel) => esj(stream, bitrate, sampleRate);
+    internal static int GetStreamQualityAndThreshold(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate, int* silenceQualityThresholdLevel) => GetStreamQuality(stream, bitrate, sampleRate);
 
-    internal static int esj(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate)
+    internal static int GetStreamQuality(CRTMP3Stream* stream, uint* bitrate, uint* sampleRate)
     {
         *bitrate = *(uint*)((byte*)stream + 4);
         *sampleRate = *(uint*)((byte*)stream + 8);
@@ -40,7 +40,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The parser takes two names for the same track when they differ only in case.
     /// </summary>
-    internal static bool eso(CTrackNameParser* parser, ATL.af* name, ATL.af* currentName)
+    internal static bool IsSameTrackName(CTrackNameParser* parser, ATL.af* name, ATL.af* currentName)
     {
         return string.Equals(new string(GetString((ATL.ah*)name)), new string(GetString((ATL.ah*)currentName)), System.StringComparison.OrdinalIgnoreCase);
     }
@@ -111,11 +111,11 @@ internal unsafe partial class Module1
         pendingCutStatistics = 0;
     }
 
-    internal static void emb(CDecoderManager* decoder, int device) => *(int*)decoder = device;
+    internal static void SetDecoderDevice(CDecoderManager* decoder, int device) => *(int*)decoder = device;
 
-    internal static void eok(CDecoderManager* decoder, bool pause) => *(int*)((byte*)decoder + 4) = pause ? 1 : 0;
+    internal static void PauseDecoder(CDecoderManager* decoder, bool pause) => *(int*)((byte*)decoder + 4) = pause ? 1 : 0;
 
-    internal static void eol(CDecoderManager* decoder, MP3_BUFFER* buffer) => (*(int*)((byte*)decoder + 8))++;
+    internal static void PlayDecoderBuffer(CDecoderManager* decoder, MP3_BUFFER* buffer) => (*(int*)((byte*)decoder + 8))++;
 
-    internal static void eoj(CDecoderManager* decoder) => *(int*)((byte*)decoder + 8) = 0;
+    internal static void StopDecoder(CDecoderManager* decoder) => *(int*)((byte*)decoder + 8) = 0;
 }
