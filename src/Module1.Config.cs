@@ -11,12 +11,12 @@ internal unsafe partial class Module1
 	}
 
 	// Window and thread messages of the component, in the WM_APP range.
-	internal const uint alg = 0x8001; // WM_PLAY_MP3_BUFFER
-	internal const uint bmt = 0x8002; // fingerprint track end, CRippingThread
-	internal const uint bmx = 0x8003; // track end
-	internal const uint bnd = 0x8004; // rip mode switch, CRippingThread
-	internal const uint bpm = 0x8005; // fingerprint track end, CRippingThread2
-	internal const uint bpw = 0x8006; // rip mode switch, CRippingThread2
+	internal const uint WM_PLAY_MP3_BUFFER = 0x8001;
+	internal const uint WM_FINGERPRINT_TRACK_END = 0x8002; // CRippingThread
+	internal const uint WM_TRACK_END = 0x8003;
+	internal const uint WM_RIP_MODE_SWITCH = 0x8004; // CRippingThread
+	internal const uint WM_PROCESS_TRACK_END = 0x8005; // fingerprint track end, CRippingThread2
+	internal const uint WM_RIP_MODE_SWITCH2 = 0x8006; // CRippingThread2
 
 	/// Return Type: RadioBussinessLogic^ (gcroot)
 	[SecuritySafeCritical]

@@ -615,8 +615,7 @@ internal unsafe partial class Module1
 	/// Return Type: void
 	///newRipMode: uint
 	internal static unsafe void PostRipModeSwitch(CRippingThread* @this, uint newRipMode) {
-        uint ripModeSwitchMessage = bnd;
-        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), ripModeSwitchMessage, newRipMode, 0);
+        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), WM_RIP_MODE_SWITCH, newRipMode, 0);
 	}
 	
 	/// Return Type: int
@@ -756,10 +755,9 @@ internal unsafe partial class Module1
             }
         }
         CopyFingerprintEndEvent(eventCopy, endEvent);
-        uint trackEndMessage = bmt;
         // The event pointer travels in lParam, so the receiving thread must free it. The thread id
         // is read 72 bytes back from @this, at offset 48.
-        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), trackEndMessage, 0u, (int)eventCopy);
+        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), WM_FINGERPRINT_TRACK_END, 0u, (int)eventCopy);
         int ret = 0;
         return ret;
 	}
@@ -811,8 +809,7 @@ internal unsafe partial class Module1
         *(int*)((nint)eventCopy + 80) = *(int*)((nint)ev + 80);
         *(int*)((nint)eventCopy + 84) = *(int*)((nint)ev + 84);
         *(int*)((nint)eventCopy + 88) = *(int*)((nint)ev + 88);
-        uint trackEndMessage = bmx;
-        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), trackEndMessage, 0u, (int)eventCopy);
+        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), WM_TRACK_END, 0u, (int)eventCopy);
 	}
 	
 	/// Return Type: void
@@ -999,8 +996,7 @@ internal unsafe partial class Module1
 	/// Return Type: void
 	///newRipMode: uint
 	internal static unsafe void PostRipModeSwitch(CRippingThread2* @this, uint newRipMode) {
-        uint ripModeSwitchMessage = bpw;
-        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), ripModeSwitchMessage, newRipMode, 0);
+        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), WM_RIP_MODE_SWITCH2, newRipMode, 0);
 	}
 
 	/// Return Type: PWAVEFORMATEX
@@ -1046,8 +1042,7 @@ internal unsafe partial class Module1
             }
         }
         CopyFingerprintEndEvent(eventCopy, endEvent);
-        uint processTrackEndMessage = bpm;
-        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), processTrackEndMessage, 0u, (int)eventCopy);
+        PostThreadMessageW((uint)(*(int*)((nint)@this - 72 + 48)), WM_PROCESS_TRACK_END, 0u, (int)eventCopy);
         int ret = 0;
         return ret;
 	}

@@ -138,7 +138,7 @@ namespace AutoRip
             {
                 
                 Module1.PostMessageW(GetRipPage()->m_hWnd,
-                    Module1.alg,              //WM_PLAY_MP3_BUFFER,
+                    Module1.WM_PLAY_MP3_BUFFER,
                     pMp3Buffer,              //WPARAM
                     0);                      //LPARAM
             }

@@ -63,7 +63,7 @@ public unsafe class EngineReportTests
         MP3_BUFFER* buffer = Native.New<MP3_BUFFER>();
         bridge.GetRipPage()->m_hWnd = 0x51;
         Module1.PlayMp3Buffer(e, buffer);
-        Assert.Equal(new uint[] { Module1.alg, (uint)buffer, 0 }, Module1.GetWindow(0x51).Messages.Dequeue());
+        Assert.Equal(new uint[] { Module1.WM_PLAY_MP3_BUFFER, (uint)buffer, 0 }, Module1.GetWindow(0x51).Messages.Dequeue());
     }
 
     [Fact]

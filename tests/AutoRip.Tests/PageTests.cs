@@ -38,7 +38,7 @@ public unsafe class PageTests
 
         bridge.GetRipPage()->m_hWnd = 0x52;
         bridge.PlayMp3Buffer((System.IntPtr)buffer);
-        Assert.Equal(new uint[] { Module1.alg, (uint)buffer, 0 }, Module1.GetWindow(0x52).Messages.Dequeue());
+        Assert.Equal(new uint[] { Module1.WM_PLAY_MP3_BUFFER, (uint)buffer, 0 }, Module1.GetWindow(0x52).Messages.Dequeue());
     }
 
     [Fact]

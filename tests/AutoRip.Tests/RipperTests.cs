@@ -83,7 +83,7 @@ public unsafe class RipperTests
         Module1.PostRipModeSwitch(inner, 5);
         Module1.PostRipModeSwitch((CRippingThread2*)inner, 6);
         Assert.Equal(1, Native.Int(inner, 648));
-        Assert.Equal(new uint[] { Module1.bmx, Module1.bmt, Module1.bpm, Module1.bnd, Module1.bpw }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(queue, m => m[0])));
+        Assert.Equal(new uint[] { Module1.WM_TRACK_END, Module1.WM_FINGERPRINT_TRACK_END, Module1.WM_PROCESS_TRACK_END, Module1.WM_RIP_MODE_SWITCH, Module1.WM_RIP_MODE_SWITCH2 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(queue, m => m[0])));
         for (int i = 0; i < 3; i++)
         {
             byte* copy = (byte*)queue.Dequeue()[2];
