@@ -62,11 +62,11 @@ internal partial class Module1
         egz((std.gw*)((byte*)stream + 80));
     }
     /// <summary>
-    /// Measures the NUL-terminated string and hands it to the five-argument overload. An empty
+    /// Measures the NUL-terminated string and hands it to ReplaceString. An empty
     /// string gives length 0 without scanning. Example: "abc" ends 3 bytes past _Ptr, so length is
     /// 3.
     /// </summary>
-    internal static unsafe int coq(std.cj* text, sbyte* _Ptr)
+    internal static unsafe int AssignString(std.cj* text, sbyte* _Ptr)
     {
         uint length;
         if (*_Ptr == 0)
@@ -84,7 +84,7 @@ internal partial class Module1
         }
         // Passes 0 and the current value at offset 16 as the range, together with the measured
         // length.
-        int result = coq(text, 0U, (uint)*(int*)((byte*)text + 16), _Ptr, length);
+        int result = ReplaceString(text, 0U, (uint)*(int*)((byte*)text + 16), _Ptr, length);
         return result;
     }
     internal static unsafe void AssertValidWishId(

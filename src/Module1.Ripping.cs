@@ -135,8 +135,8 @@ internal unsafe partial class Module1
         AssignCString((ATL.af*)((nint)@this + 4), (ATL.af*)((nint)pSource + 4));
         AssignCString((ATL.af*)((nint)@this + 8), (ATL.af*)((nint)pSource + 8));
         *(int*)((nint)@this + 12) = *(int*)((nint)pSource + 12);
-        clf((std.cj*)((nint)@this + 16), (std.cj*)((nint)pSource + 16));
-        clf((std.cj*)((nint)@this + 40), (std.cj*)((nint)pSource + 40));
+        AssignString((std.cj*)((nint)@this + 16), (std.cj*)((nint)pSource + 16));
+        AssignString((std.cj*)((nint)@this + 40), (std.cj*)((nint)pSource + 40));
         TrackChange* returnTemp1 = @this;
         return returnTemp1;
 	}
@@ -319,7 +319,7 @@ internal unsafe partial class Module1
             // span 10 bytes, and 10 >> 1 = 5. The terminator is not counted.
             _Count = (uint)(((nint)_Whence - (nint)_Ptr) >> 1);
         }
-        int ret = dmh(@this, 0u, *(uint*)((nint)@this + 16), _Ptr, _Count);
+        int ret = ReplaceWideString(@this, 0u, *(uint*)((nint)@this + 16), _Ptr, _Count);
         return ret;
 	}
 
@@ -537,7 +537,7 @@ internal unsafe partial class Module1
         }
         *(int*)((nint)@this + 16) = *(int*)((nint)_Right + 16);
         *(int*)((nint)@this + 20) = *(int*)((nint)_Right + 20);
-        chj(_Right, false, 0u);
+        TidyWideString(_Right, false, 0u);
 	}
 	
 	/// Return Type: std::cs*
@@ -545,7 +545,7 @@ internal unsafe partial class Module1
 	internal static unsafe std.cs* MoveConstructWideString(std.cs* @this, std.cs* _Right) {
         *(int*)((nint)@this + 16) = 0;
         *(int*)((nint)@this + 20) = 0;
-        chj(@this, false, 0u);
+        TidyWideString(@this, false, 0u);
         MoveWideString(@this, _Right);
         std.cs* returnTemp1 = @this;
         return returnTemp1;

@@ -199,7 +199,7 @@ internal partial class Module1
     // Destroys each 24-byte element in [first, last) before the storage is released.
     while (current != last)
     {
-      Module1.cht(current, true, 0U);
+      Module1.TidyString(current, true, 0U);
       current = (std.cj*) ((IntPtr) current + 24);
     }
     // Capacity is counted from end, not last, so the whole block is freed. For example, a span of
@@ -258,7 +258,7 @@ internal partial class Module1
 
   internal static unsafe CRuntimeClass* GetRipPageRuntimeClass() => Module1.epo();
 
-  internal static unsafe void DestroyAudioDevice(sAUDIO_DEVICE* e) => Module1.chj((std.cs*) e, true, 0U);
+  internal static unsafe void DestroyAudioDevice(sAUDIO_DEVICE* e) => Module1.TidyWideString((std.cs*) e, true, 0U);
 
   internal static unsafe AFX_MSGMAP* GetRipPageMessageMap(CRipPage* e) => Module1.dcl();
 
@@ -376,11 +376,11 @@ internal partial class Module1
     *(int*) e = 0;
   }
 
-  internal static unsafe std.cs* cle(std.cs* e, std.cs* _Right)
+  internal static unsafe std.cs* AssignWideString(std.cs* e, std.cs* _Right)
   {
     // A self-assignment check, so the copy never reads from storage it is overwriting.
     if ((IntPtr) e != (IntPtr) _Right)
-      Module1.chc(e, _Right, 0U, Module1.aam);
+      Module1.AssignWideString(e, _Right, 0U, Module1.npos);
     return e;
   }
 

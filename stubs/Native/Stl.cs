@@ -5,7 +5,7 @@ using System;
 
 internal unsafe partial class Module1
 {
-    internal const uint aam = 0xFFFFFFFF; // npos
+    internal const uint npos = 0xFFFFFFFF;
 
     internal static void eev() => throw new InvalidOperationException("length error");
 
@@ -49,7 +49,7 @@ internal unsafe partial class Module1
         *(uint*)((byte*)s + 16) = length;
     }
 
-    private static int ReplaceString(void* s, uint pos, uint count, byte* text, uint length, int width)
+    private static int Replace(void* s, uint pos, uint count, byte* text, uint length, int width)
     {
         byte[] old = StringBytes(s, width);
         uint size = (uint)old.Length / (uint)width;
@@ -65,7 +65,7 @@ internal unsafe partial class Module1
         return (int)s;
     }
 
-    private static void TidyString(void* s, bool built, uint newSize, int width)
+    private static void Tidy(void* s, bool built, uint newSize, int width)
     {
         uint inlineCapacity = 16u / (uint)width - 1u;
         uint capacity = *(uint*)((byte*)s + 20);
@@ -82,29 +82,29 @@ internal unsafe partial class Module1
             ((byte*)s)[newSize * width + i] = 0;
     }
 
-    internal static std.cs* chc(std.cs* s, std.cs* right, uint pos, uint count)
+    internal static std.cs* AssignWideString(std.cs* s, std.cs* right, uint pos, uint count)
     {
         uint size = *(uint*)((byte*)right + 16);
         if (pos > size)
             throw new ArgumentOutOfRangeException(nameof(pos), "invalid string position");
-        ReplaceString(s, 0, aam, StringData(right, 2) + pos * 2, Math.Min(count, size - pos), 2);
+        Replace(s, 0, npos, StringData(right, 2) + pos * 2, Math.Min(count, size - pos), 2);
         return s;
     }
 
-    internal static void chj(std.cs* s, bool built, uint newSize) => TidyString(s, built, newSize, 2);
+    internal static void TidyWideString(std.cs* s, bool built, uint newSize) => Tidy(s, built, newSize, 2);
 
-    internal static void cht(std.cj* s, bool built, uint newSize) => TidyString(s, built, newSize, 1);
+    internal static void TidyString(std.cj* s, bool built, uint newSize) => Tidy(s, built, newSize, 1);
 
-    internal static std.cj* clf(std.cj* s, std.cj* right)
+    internal static std.cj* AssignString(std.cj* s, std.cj* right)
     {
         if (s != right)
-            ReplaceString(s, 0, aam, StringData(right, 1), *(uint*)((byte*)right + 16), 1);
+            Replace(s, 0, npos, StringData(right, 1), *(uint*)((byte*)right + 16), 1);
         return s;
     }
 
-    internal static int dmh(std.cs* s, uint pos, uint count, char* text, uint length) => ReplaceString(s, pos, count, (byte*)text, length, 2);
+    internal static int ReplaceWideString(std.cs* s, uint pos, uint count, char* text, uint length) => Replace(s, pos, count, (byte*)text, length, 2);
 
-    internal static int coq(std.cj* s, uint pos, uint count, sbyte* text, uint length) => ReplaceString(s, pos, count, (byte*)text, length, 1);
+    internal static int ReplaceString(std.cj* s, uint pos, uint count, sbyte* text, uint length) => Replace(s, pos, count, (byte*)text, length, 1);
 
     /// <summary>
     /// Destroys the ostream part: its stream buffer pointer is dropped.

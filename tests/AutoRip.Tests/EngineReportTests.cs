@@ -119,7 +119,7 @@ public unsafe class EngineReportTests
         ATL.af* url = Native.CString("http://localhost/s1");
         foreach (string tags in new[] { "rock", "a tag text longer than fifteen" })
         {
-            Module1.coq((std.cj*)((byte*)change + 16), (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tags));
+            Module1.AssignString((std.cj*)((byte*)change + 16), (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tags));
             Module1.ReportBroadcastStreamConnectionSucceeded(e, uid, url, url, 1, change, true, 3);
             Assert.Equal("ReportBroadcastStreamConnectionSucceeded s1 http://localhost/s1 A - T [" + tags + "] 3", HostLog.Lines[HostLog.Lines.Count - 1]);
         }

@@ -80,7 +80,7 @@ public unsafe class ModuleTests
         std.cj* text = Native.New<std.cj>();
         foreach (string sent in new[] { "hello", "a string longer than fifteen" })
         {
-            Module1.coq(text, (sbyte*)Marshal.StringToHGlobalAnsi(sent));
+            Module1.AssignString(text, (sbyte*)Marshal.StringToHGlobalAnsi(sent));
             Assert.Equal(sent.Length, Module1.SendString(rtSocket, text, (uint)sent.Length));
             var received = new byte[sent.Length];
             Assert.Equal(sent.Length, server.Receive(received));

@@ -72,7 +72,7 @@ public unsafe class NativeContainerTests
 
         std.kt* strings = Native.New<std.kt>(), moved = Native.New<std.kt>();
         std.cj* text = Module1.daw(2, null, false);
-        Module1.coq(text, (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("a string longer than fifteen"));
+        Module1.AssignString(text, (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("a string longer than fifteen"));
         Native.SetInt(strings, 0, (int)text);
         Native.SetInt(strings, 4, (int)text + 24);
         Native.SetInt(strings, 8, (int)text + 48);
@@ -130,14 +130,14 @@ public unsafe class NativeContainerTests
         Module1.MoveWideString(target, heap);
         Assert.Equal(new[] { "a wide string of more than seven", "" }, new[] { Wide(target), Wide(heap) });
         Assert.Equal(heapBuffer, *(uint*)target);
-        Module1.cle(inline, target);
-        Module1.cle(inline, inline);
+        Module1.AssignWideString(inline, target);
+        Module1.AssignWideString(inline, inline);
         Assert.Equal("a wide string of more than seven", Wide(inline));
 
         TrackChange* change = Native.New<TrackChange>(), copy = Native.New<TrackChange>();
         Module1.SetCString((ATL.af*)((byte*)change + 8), "station");
         Native.SetInt(change, 12, 9);
-        Module1.coq((std.cj*)((byte*)change + 40), (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("path"));
+        Module1.AssignString((std.cj*)((byte*)change + 40), (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("path"));
         Module1.CopyTrackChange(copy, change);
         Assert.Equal(new object[] { "station", 9, "path" }, new object[] { Native.Text((byte*)copy + 8), Native.Int(copy, 12), new string((sbyte*)copy + 40) });
 

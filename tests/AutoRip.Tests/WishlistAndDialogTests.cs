@@ -15,10 +15,10 @@ public unsafe class WishlistAndDialogTests
         std.cj* text = (std.cj*)((byte*)track + 40);
         HostLog.Lines.Clear();
 
-        Module1.coq(text, (sbyte*)Marshal.StringToHGlobalAnsi("short"));
+        Module1.AssignString(text, (sbyte*)Marshal.StringToHGlobalAnsi("short"));
         Module1.NotifyTrackDownloadStarted(wishlist, track);
         Module1.NotifyTrackDownloadEnded(wishlist, track);
-        Module1.coq(text, (sbyte*)Marshal.StringToHGlobalAnsi("/music/a text of more than fifteen.mp3"));
+        Module1.AssignString(text, (sbyte*)Marshal.StringToHGlobalAnsi("/music/a text of more than fifteen.mp3"));
         Module1.NotifyTrackDownloadStarted(wishlist, track);
         Module1.NotifyTrackDownloadEnded(wishlist, track);
         Assert.Equal(new[] {
