@@ -20,14 +20,14 @@ internal unsafe partial class Module1
 
 	/// Return Type: RadioBussinessLogic^ (gcroot)
 	[SecuritySafeCritical]
-	internal static unsafe AutoRip.RadioBussinessLogic GetBridge(ha* that) {
+	internal static unsafe AutoRip.RadioBussinessLogic GetBridge(BridgeRoot* that) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         return (AutoRip.RadioBussinessLogic)managedAddr.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ha* SetBridge(ha* that, AutoRip.RadioBussinessLogic logic) {
+	internal static unsafe BridgeRoot* SetBridge(BridgeRoot* that, AutoRip.RadioBussinessLogic logic) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         managedAddr.Target = logic;
         return that;
@@ -35,7 +35,7 @@ internal unsafe partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ha* AllocBridgeHandle(ha* that) {
+	internal static unsafe BridgeRoot* AllocBridgeHandle(BridgeRoot* that) {
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
         *(int*)that = (int)handle.ToPointer();
         return that;
@@ -43,7 +43,7 @@ internal unsafe partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe void FreeBridgeHandle(ha* that) {
+	internal static unsafe void FreeBridgeHandle(BridgeRoot* that) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         managedAddr.Free();
         *(int*)that = 0;
@@ -51,7 +51,7 @@ internal unsafe partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ky* SetDataModel(ky* that, AutoRip.IRadioDataModel model) {
+	internal static unsafe DataModelRoot* SetDataModel(DataModelRoot* that, AutoRip.IRadioDataModel model) {
         GCHandle managedAddr = (GCHandle)new IntPtr(*(int*)that);
         managedAddr.Target = model;
         return that;
@@ -59,7 +59,7 @@ internal unsafe partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe ky* AllocDataModelHandle(ky* that) {
+	internal static unsafe DataModelRoot* AllocDataModelHandle(DataModelRoot* that) {
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
         *(int*)that = (int)handle.ToPointer();
         return that;
@@ -184,8 +184,8 @@ internal unsafe partial class Module1
 
 	/// The rip page's members: its two gcroot handles and its decoder.
 	internal static unsafe void DestroyRipPageMembers(CRipPage* page) {
-        FreeBridgeHandle((ha*)((nint)page + 592));
-        FreeDataModelHandle((ky*)((nint)page + 596));
+        FreeBridgeHandle((BridgeRoot*)((nint)page + 592));
+        FreeDataModelHandle((DataModelRoot*)((nint)page + 596));
         StopDecoder((CDecoderManager*)((nint)page + 616));
 	}
 

@@ -818,7 +818,7 @@ internal partial class Module1
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe ManagedInterfaces.ILicenseManager GetLicenseManager(
-                                                               jl* handle)
+                                                               LicenseManagerRoot* handle)
     {
         // The int at handle is a GCHandle value and must have been allocated. The stored target is
         // cast to ILicenseManager.
@@ -830,7 +830,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static unsafe void FreeLicenseManagerHandle(
-                                   jl* handle)
+                                   LicenseManagerRoot* handle)
     {
         IntPtr pointer = new IntPtr(*(int*)handle);
         GCHandle gCHandle = (GCHandle)pointer;
@@ -914,8 +914,8 @@ internal partial class Module1
     {
         // The handles at offsets 40 and 44 must already be allocated (see AllocActionHandle),
         // because SetAction only replaces their target.
-        SetAction((ju*)((byte*)manager + 40), TormeraComponents.TormeraActionsMaster.Instance.registerActiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
-        SetAction((ju*)((byte*)manager + 44), TormeraComponents.TormeraActionsMaster.Instance.registerPassiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
+        SetAction((ActionRoot*)((byte*)manager + 40), TormeraComponents.TormeraActionsMaster.Instance.registerActiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
+        SetAction((ActionRoot*)((byte*)manager + 44), TormeraComponents.TormeraActionsMaster.Instance.registerPassiveAction(ManagedInterfaces.ETabButtonsSelection.ETabButtonsSelection_CustomPlayer, "autorip-radiorip"));
     }
     internal static unsafe bool IsCaptureActive(
                                    CRadioRipManager* manager,
@@ -939,9 +939,9 @@ internal partial class Module1
                                    CRadioRipManager* manager)
     {
         // The observer at offset 4 may be absent, so it is checked before every notification.
-        if (GetBridge((ha*)((byte*)manager + 4)) != null)
+        if (GetBridge((BridgeRoot*)((byte*)manager + 4)) != null)
         {
-            GetBridge((ha*)((byte*)manager + 4)).OnSocialRadioUpdateFinished();
+            GetBridge((BridgeRoot*)((byte*)manager + 4)).OnSocialRadioUpdateFinished();
         }
     }
     internal static unsafe void OnInternetMediaStarted(
@@ -954,9 +954,9 @@ internal partial class Module1
         {
             *(sbyte*)((byte*)manager + 80) = 1;
             UpdateActionStatuses(manager);
-            if (GetBridge((ha*)((byte*)manager + 4)) != null)
+            if (GetBridge((BridgeRoot*)((byte*)manager + 4)) != null)
             {
-                GetBridge((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
+                GetBridge((BridgeRoot*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
             }
         }
     }
@@ -968,9 +968,9 @@ internal partial class Module1
         {
             *(sbyte*)((byte*)manager + 80) = 0;
             UpdateActionStatuses(manager);
-            if (GetBridge((ha*)((byte*)manager + 4)) != null)
+            if (GetBridge((BridgeRoot*)((byte*)manager + 4)) != null)
             {
-                GetBridge((ha*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
+                GetBridge((BridgeRoot*)((byte*)manager + 4)).OnSocialRadionInternetMediaChangeState(*(byte*)((byte*)manager + 80) != 0);
             }
         }
     }
@@ -987,9 +987,9 @@ internal partial class Module1
         {
             // The counter is reset even when no observer is attached, so those bytes are dropped
             // rather than reported later.
-            if (GetBridge((ha*)((byte*)manager + 4)) != null)
+            if (GetBridge((BridgeRoot*)((byte*)manager + 4)) != null)
             {
-                GetBridge((ha*)((byte*)manager + 4)).OnSocialRadioDownloadedBytes((long)*(int*)((byte*)manager + 76));
+                GetBridge((BridgeRoot*)((byte*)manager + 4)).OnSocialRadioDownloadedBytes((long)*(int*)((byte*)manager + 76));
             }
             *(int*)((byte*)manager + 76) = 0;
         }
@@ -1034,18 +1034,18 @@ internal partial class Module1
             activeEnabled = hasItems != 0;
         }
         // A null target skips the update.
-        if (GetAction((ju*)((byte*)manager + 40)) != null)
+        if (GetAction((ActionRoot*)((byte*)manager + 40)) != null)
         {
-            GetAction((ju*)((byte*)manager + 40)).setActionStatus(activeEnabled);
+            GetAction((ActionRoot*)((byte*)manager + 40)).setActionStatus(activeEnabled);
         }
-        if (GetAction((ju*)((byte*)manager + 44)) != null)
+        if (GetAction((ActionRoot*)((byte*)manager + 44)) != null)
         {
-            GetAction((ju*)((byte*)manager + 44)).setActionStatus(passiveEnabled);
+            GetAction((ActionRoot*)((byte*)manager + 44)).setActionStatus(passiveEnabled);
         }
     }
     [System.Security.SecuritySafeCritical]
     internal static unsafe ManagedInterfaces.ITormeraAction GetAction(
-                                                              ju* handle)
+                                                              ActionRoot* handle)
     {
         IntPtr pointer = new IntPtr(*(int*)handle);
         GCHandle gCHandle = (GCHandle)pointer;
@@ -1054,19 +1054,19 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe ju* SetAction(ju* handle, ManagedInterfaces.ITormeraAction action)
+    internal static unsafe ActionRoot* SetAction(ActionRoot* handle, ManagedInterfaces.ITormeraAction action)
     {
         // Replaces the target of an existing handle without freeing it. The handle must be
         // allocated, which AllocActionHandle does.
         IntPtr pointer = new IntPtr(*(int*)handle);
         GCHandle gCHandle = (GCHandle)pointer;
         gCHandle.Target = (object)action;
-        ju* result = handle;
+        ActionRoot* result = handle;
         return result;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void FreeActionHandle(ju* handle)
+    internal static unsafe void FreeActionHandle(ActionRoot* handle)
     {
         IntPtr pointer = new IntPtr(*(int*)handle);
         GCHandle gCHandle = (GCHandle)pointer;
@@ -1075,13 +1075,13 @@ internal partial class Module1
     }
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ju* AllocActionHandle(ju* handle)
+    internal static unsafe ActionRoot* AllocActionHandle(ActionRoot* handle)
     {
         // Allocates a handle with a null target, so readers see null until SetAction assigns an
         // action.
         IntPtr pointer = (IntPtr)GCHandle.Alloc((object)null);
         *(int*)handle = (int)pointer.ToPointer();
-        ju* result = handle;
+        ActionRoot* result = handle;
         return result;
     }
     /// <summary>

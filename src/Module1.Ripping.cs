@@ -22,7 +22,7 @@ internal unsafe partial class Module1
             pathChars = (sbyte*)pathString;
         }
         // The wishlist handle lives at offset 4 of this object.
-        Wishlist.IWishFulfillingBusinessLogic logic = GetBusinessLogic((lt*)((nint)@this + 4));
+        Wishlist.IWishFulfillingBusinessLogic logic = GetBusinessLogic((WishLogicRoot*)((nint)@this + 4));
         logic.track_DownloadEnded(new string(GetString((ATL.ah*)track)), new string(GetString((ATL.ah*)((nint)track + 4))), new string(pathChars));
 	}
 	
@@ -39,7 +39,7 @@ internal unsafe partial class Module1
 	}
 
     [SecuritySafeCritical]
-	internal static unsafe Wishlist.IWishFulfillingBusinessLogic GetBusinessLogic(lt* that) {
+	internal static unsafe Wishlist.IWishFulfillingBusinessLogic GetBusinessLogic(WishLogicRoot* that) {
         // The slot must hold a handle from AllocBusinessLogicHandle that has not yet been freed.
         IntPtr nativeAddr = new IntPtr(*(void**)that);
         GCHandle managedAddr = (GCHandle)nativeAddr;
@@ -50,7 +50,7 @@ internal unsafe partial class Module1
     /// Return Type: void
     [DebuggerStepThrough]
     [SecurityCritical]
-	internal static unsafe void FreeBusinessLogicHandle(lt* that) {
+	internal static unsafe void FreeBusinessLogicHandle(WishLogicRoot* that) {
         IntPtr nativeAddr = new IntPtr(*(void**)that);
         GCHandle managedAddr = (GCHandle)nativeAddr;
         // After Free, the slot is set to null so that no stale handle value remains in it.
@@ -1053,27 +1053,27 @@ internal unsafe partial class Module1
         _atexit_m(&ReleaseConfig);
 	}
 
-    /// Return Type: lt*
+    /// Return Type: WishLogicRoot*
 	[SecurityCritical]
 	[DebuggerStepThrough]
-    internal static unsafe lt* SetBusinessLogic(lt* that, Wishlist.IWishFulfillingBusinessLogic logic) {
+    internal static unsafe WishLogicRoot* SetBusinessLogic(WishLogicRoot* that, Wishlist.IWishFulfillingBusinessLogic logic) {
         IntPtr nativeAddr = new IntPtr(*(void**)that);
         GCHandle managedAddr = (GCHandle)nativeAddr;
         // Only the target changes, so the same handle stays stored in that.
         managedAddr.Target = logic;
-        lt* returnTemp1 = that;
+        WishLogicRoot* returnTemp1 = that;
         return returnTemp1;
 	}
 
-	/// Return Type: lt*
+	/// Return Type: WishLogicRoot*
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal static unsafe lt* AllocBusinessLogicHandle(lt* that) {
+	internal static unsafe WishLogicRoot* AllocBusinessLogicHandle(WishLogicRoot* that) {
         // The handle starts with no target. SetBusinessLogic fills it in later, so
         // GetBusinessLogic returns null until then.
         IntPtr nativeAddr = (IntPtr)GCHandle.Alloc(null);
         *(void**)that = nativeAddr.ToPointer();
-        lt* returnTemp1 = that;
+        WishLogicRoot* returnTemp1 = that;
         return returnTemp1;
 	}
 	

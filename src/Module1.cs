@@ -272,7 +272,7 @@ internal partial class Module1
     Module1.eoz();
     Module1.eoy((CResizableDialog*) e);
     // The ripping button state is reset before the config listeners are detached.
-    Module1.GetDataModel((ky*) ((IntPtr) e + 596)).RippingButtonState = AutoRip.EnumRippingButtonState.ShowRippingButton;
+    Module1.GetDataModel((DataModelRoot*) ((IntPtr) e + 596)).RippingButtonState = AutoRip.EnumRippingButtonState.ShowRippingButton;
     IRSConfigListener* listener = (IRSConfigListener*) null;
     // The listener is a sub-object at +576. The null check keeps a null page from turning into the
     // non-null address 576.
@@ -315,7 +315,7 @@ internal partial class Module1
 
   internal static unsafe int RipPageOnSocialRadiosAutoDownloadChanged(CRipPage* e, uint wParam, int lParam)
   {
-    Module1.GetBridge((ha*) ((IntPtr) e + 592)).OnSocialRadiosAutoDownloadChanged();
+    Module1.GetBridge((BridgeRoot*) ((IntPtr) e + 592)).OnSocialRadiosAutoDownloadChanged();
     return 0;
   }
 
@@ -361,7 +361,7 @@ internal partial class Module1
   /// The field holds a GCHandle stored as an int. Target is null if nothing was assigned.
   /// </summary>
   [SecuritySafeCritical]
-  internal static unsafe AutoRip.IRadioDataModel GetDataModel(ky* e)
+  internal static unsafe AutoRip.IRadioDataModel GetDataModel(DataModelRoot* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     return (AutoRip.IRadioDataModel) gcHandle.Target;
@@ -369,7 +369,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void FreeDataModelHandle(ky* e)
+  internal static unsafe void FreeDataModelHandle(DataModelRoot* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Free();
@@ -510,13 +510,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool dew(CRippingThreadContextImpl* e) => false;
 
-  internal static unsafe int GetStopIfTrackIsLongerThan(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsLongerThan;
+  internal static unsafe int GetStopIfTrackIsLongerThan(CRippingThreadContextImpl* e) => Module1.GetContextConfig((ContextConfigRoot*) ((IntPtr) e + 4)).StopIfTrackIsLongerThan;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool GetStopIfTrackIsTooLong(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfTrackIsTooLong;
+  internal static unsafe bool GetStopIfTrackIsTooLong(CRippingThreadContextImpl* e) => Module1.GetContextConfig((ContextConfigRoot*) ((IntPtr) e + 4)).StopIfTrackIsTooLong;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool GetStopIfStationIsFarEast(CRippingThreadContextImpl* e) => Module1.GetContextConfig((lj*) ((IntPtr) e + 4)).StopIfStationIsFarEast;
+  internal static unsafe bool GetStopIfStationIsFarEast(CRippingThreadContextImpl* e) => Module1.GetContextConfig((ContextConfigRoot*) ((IntPtr) e + 4)).StopIfStationIsFarEast;
 
   internal static unsafe void OnRipperStopped(
     CRippingThreadContextImpl* e,
@@ -525,22 +525,22 @@ internal partial class Module1
   {
     // The managed logic may be unset, and in that case the event is dropped. Some handlers below
     // call GetBusinessLogic without this check.
-    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)) == null)
       return;
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.GetString((ATL.ah*) streamUid)), (int) stopCode);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).OnRipperStopped(new string(Module1.GetString((ATL.ah*) streamUid)), (int) stopCode);
   }
 
   internal static unsafe void OnRipperStarted(CRippingThreadContextImpl* e, ATL.af* streamUid)
   {
-    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)) == null)
       return;
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnRipperStarted(new string(Module1.GetString((ATL.ah*) streamUid)));
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).OnRipperStarted(new string(Module1.GetString((ATL.ah*) streamUid)));
   }
 
   /// <summary>
   /// Does not test GetBusinessLogic first, so it needs the business logic to be already assigned.
   /// </summary>
-  internal static unsafe void AddFailedServer(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
+  internal static unsafe void AddFailedServer(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
 
   internal static unsafe void OnContinousRippingEnd(
     CRippingThreadContextImpl* e,
@@ -550,7 +550,7 @@ internal partial class Module1
     long startTime,
     long endTime)
   {
-    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)) == null)
       return;
     // Copies every native field into managed strings before the call. Offsets are fixed to the
     // AudioCutterCore.ACStreamParams layout: +0 type, +4 server id, +16 bitrate, and the string
@@ -570,17 +570,17 @@ internal partial class Module1
     continuousTrackEndInfo.streamType = (AutoRip.ContinuousTrackEndInfo.StreamType) (*(int*) @params);
     continuousTrackEndInfo.streamuid = new string(Module1.GetString((ATL.ah*) streamUID));
     continuousTrackEndInfo.year = new string(Module1.GetString((ATL.ah*) ((IntPtr) @params + 40)));
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).OnContinousRippingEnd(continuousTrackEndInfo);
   }
 
   internal static unsafe void PlayMp3Buffer(CRippingThreadContextImpl* e, MP3_BUFFER* pMp3Buff)
   {
-    if (Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)) == null)
+    if (Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)) == null)
       return;
     // Only the raw pointer crosses to managed code. The buffer must stay valid until PlayMp3Buffer
     // returns.
     IntPtr ptr = new IntPtr((void*) pMp3Buff);
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.PlayMp3Buffer(ptr);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.PlayMp3Buffer(ptr);
   }
 
   internal static unsafe void UpdateRipModeChanged(
@@ -590,7 +590,7 @@ internal partial class Module1
     [MarshalAs(UnmanagedType.U1)] bool isContinous,
     [MarshalAs(UnmanagedType.U1)] bool isPlaying)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.GetString((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).UpdateRipModeChanged(new string(Module1.GetString((ATL.ah*) streamUID)), isRecording, isContinous, isPlaying);
   }
 
   internal static unsafe void UpdateTrackName(
@@ -606,27 +606,27 @@ internal partial class Module1
     trackName.title = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 140)));
     trackName.songId = new string(Module1.GetString((ATL.ah*) ((IntPtr) cutTrack + 104)));
     trackName.isContinous = isContinous;
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.GetString((ATL.ah*) streamUid)), trackName);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).UpdateTrackName(new string(Module1.GetString((ATL.ah*) streamUid)), trackName);
   }
 
-  internal static unsafe void UpdateServerStatus(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
+  internal static unsafe void UpdateServerStatus(CRippingThreadContextImpl* e, ATL.af* streamUID, int status) => Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).UpdateServerStatus(new string(Module1.GetString((ATL.ah*) streamUID)), status);
 
   internal static unsafe void UpdateJustStartedState(
     CRippingThreadContextImpl* e,
     ATL.af* streamUID,
     [MarshalAs(UnmanagedType.U1)] bool justStatrted)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.GetString((ATL.ah*) streamUID)), justStatrted);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).UpdateJustStartedState(new string(Module1.GetString((ATL.ah*) streamUID)), justStatrted);
   }
 
-  internal static unsafe void UpdateDownloadedBytes(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
+  internal static unsafe void UpdateDownloadedBytes(CRippingThreadContextImpl* e, ATL.af* streamUID, uint dwnDytes) => Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).UpdateDownloadedBytes(new string(Module1.GetString((ATL.ah*) streamUID)), (long) dwnDytes);
 
   internal static unsafe void IncrementDownloadKBForWishlimitJob(CRippingThreadContextImpl* e, int bytes)
   {
     // Integer division truncates, so anything under 1024 bytes adds 0 KB. For example, 3000 bytes
     // counts as 2 KB.
     int kiloBytes = bytes / 1024;
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.IncrementDownloadKBForWishlimitJob(kiloBytes);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ManagedRadioBussinessLogic.IncrementDownloadKBForWishlimitJob(kiloBytes);
   }
 
   internal static unsafe void ReportRecordState(
@@ -644,7 +644,7 @@ internal partial class Module1
       eRecordRipType = AutoRip.eRecordRipType.RT_NewTracksOnlyRecording;
     else if (Module1.GetHiRipMode(ripMode) == 4 || Module1.GetHiRipMode(ripMode) == 8)
       eRecordRipType = AutoRip.eRecordRipType.RT_ManualRecording;
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.GetString((ATL.ah*) streamUid)), eRecordRipType, start);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportRecordState(new string(Module1.GetString((ATL.ah*) streamUid)), eRecordRipType, start);
   }
 
   internal static unsafe void ReportPlayState(
@@ -652,7 +652,7 @@ internal partial class Module1
     ATL.af* streamUid,
     [MarshalAs(UnmanagedType.U1)] bool start)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportPlayState(new string(Module1.GetString((ATL.ah*) streamUid)), start);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportPlayState(new string(Module1.GetString((ATL.ah*) streamUid)), start);
   }
 
   /// <summary>
@@ -709,7 +709,7 @@ internal partial class Module1
       sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) tags + 20) ? (sbyte*) *(int*) tags : (sbyte*) tags;
       wishTrackChange.tagschanged = new string(pstr);
     }
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionSucceeded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) icyHeader)), (long) timeStamp, wishTrackChange, requestNumber, isWishHunting);
   }
 
   internal static unsafe void ReportBroadcastStreamConnectionEnded(
@@ -719,7 +719,7 @@ internal partial class Module1
     ATL.af* mirrorUrl,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) reason)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), requestNumber);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionEnded(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) reason)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), requestNumber);
   }
 
   internal static unsafe void ReportBroadcastStreamConnectionFailed(
@@ -729,7 +729,7 @@ internal partial class Module1
     ATL.af* httpStatus,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) httpStatus)), requestNumber);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportBroadcastStreamConnectionFailed(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) mirrorUrl)), new string(Module1.GetString((ATL.ah*) httpStatus)), requestNumber);
   }
 
   internal static unsafe void ReportBroadcastTagChanged(
@@ -739,7 +739,7 @@ internal partial class Module1
     BroadcastTrackPosition* pos,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.ToManagedTrackPosition(pos), requestNumber);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportBroadcastTagChanged(new string(Module1.GetString((ATL.ah*) streamUID)), new string(Module1.GetString((ATL.ah*) tagstring)), Module1.ToManagedTrackPosition(pos), requestNumber);
   }
 
   internal static unsafe void ReportBroadcastTrackCutBegin(
@@ -751,7 +751,7 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.ToManagedTrackPosition(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportBroadcastTrackCutBegin(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.ToManagedTrackPosition(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   internal static unsafe void ReportBroadcastTrackCutEnd(
@@ -763,11 +763,11 @@ internal partial class Module1
     int silenceQualityThresholdLevel,
     int requestNumber)
   {
-    Module1.GetBusinessLogic((li*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.ToManagedTrackPosition(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
+    Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).ReportBroadcastTrackCutEnd(new string(Module1.GetString((ATL.ah*) streamId)), new string(Module1.GetString((ATL.ah*) songId)), Module1.ToManagedTrackPosition(pos), new string(Module1.GetString((ATL.ah*) quality)), silenceQualityThresholdLevel, requestNumber);
   }
 
   [SecuritySafeCritical]
-  internal static unsafe AutoRip.IRadioBussinessLogic GetBusinessLogic(li* e)
+  internal static unsafe AutoRip.IRadioBussinessLogic GetBusinessLogic(RadioLogicRoot* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     return (AutoRip.IRadioBussinessLogic) gcHandle.Target;
@@ -775,7 +775,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe li* SetBusinessLogic(li* e, AutoRip.IRadioBussinessLogic t)
+  internal static unsafe RadioLogicRoot* SetBusinessLogic(RadioLogicRoot* e, AutoRip.IRadioBussinessLogic t)
   {
     // Replaces the target in place. The handle itself stays allocated.
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
@@ -785,7 +785,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void FreeBusinessLogicHandle(li* e)
+  internal static unsafe void FreeBusinessLogicHandle(RadioLogicRoot* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Free();
@@ -794,7 +794,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe li* AllocBusinessLogicHandle(li* e)
+  internal static unsafe RadioLogicRoot* AllocBusinessLogicHandle(RadioLogicRoot* e)
   {
     // Allocates a handle with a null target, so GetBusinessLogic or GetContextConfig return null
     // until SetBusinessLogic or SetContextConfig assign one. Only the low 32 bits of the handle are
@@ -805,7 +805,7 @@ internal partial class Module1
   }
 
   [SecuritySafeCritical]
-  internal static unsafe AutoRip.RippingContextConfig GetContextConfig(lj* e)
+  internal static unsafe AutoRip.RippingContextConfig GetContextConfig(ContextConfigRoot* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     return (AutoRip.RippingContextConfig) gcHandle.Target;
@@ -813,7 +813,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe lj* SetContextConfig(lj* e, AutoRip.RippingContextConfig t)
+  internal static unsafe ContextConfigRoot* SetContextConfig(ContextConfigRoot* e, AutoRip.RippingContextConfig t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Target = ((object) t);
@@ -822,7 +822,7 @@ internal partial class Module1
 
   [SecurityCritical]
   [DebuggerStepThrough]
-  internal static unsafe void FreeContextConfigHandle(lj* e)
+  internal static unsafe void FreeContextConfigHandle(ContextConfigRoot* e)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Free();
@@ -831,7 +831,7 @@ internal partial class Module1
 
   [SecuritySafeCritical]
   [DebuggerStepThrough]
-  internal static unsafe lj* AllocContextConfigHandle(lj* e)
+  internal static unsafe ContextConfigRoot* AllocContextConfigHandle(ContextConfigRoot* e)
   {
     IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
     *(int*) e = (int) handle.ToPointer();
@@ -845,6 +845,6 @@ internal partial class Module1
     // The tag text is a narrow std::string at +40 of TrackChange. Artist is at +0 and title at +4.
     std.cj* text = (std.cj*) ((IntPtr) track + 40);
     sbyte* pstr = 16U <= (uint) *(int*) ((IntPtr) text + 20) ? (sbyte*) *(int*) text : (sbyte*) text;
-    Module1.GetBusinessLogic((lt*) ((IntPtr) e + 4)).track_DownloadStarted(new string(Module1.GetString((ATL.ah*) track)), new string(Module1.GetString((ATL.ah*) ((IntPtr) track + 4))), new string(pstr));
+    Module1.GetBusinessLogic((WishLogicRoot*) ((IntPtr) e + 4)).track_DownloadStarted(new string(Module1.GetString((ATL.ah*) track)), new string(Module1.GetString((ATL.ah*) ((IntPtr) track + 4))), new string(pstr));
   }
 }

@@ -113,13 +113,13 @@ public enum eServerStopCode { }
 public enum CaptureCoreCategory { CaptureCoreCategory_Radio }
 
 // gcroot slots: each holds a GCHandle in 4 bytes.
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct ha { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct jl { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct ju { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct ky { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct li { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct lj { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] public struct lt { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct ActionRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct BridgeRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct ContextConfigRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct DataModelRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct LicenseManagerRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct RadioLogicRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] public struct WishLogicRoot { }
 
 // CMap instances: free list head at 16, count at 12; each association's link at 8.
 [StructLayout(LayoutKind.Sequential, Size = 20)]

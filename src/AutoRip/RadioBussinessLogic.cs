@@ -42,21 +42,21 @@ namespace AutoRip
             featuresValidator = tormeraInterfaces.getFeaturesValidator();
 
             m_pRipperDlg = (CRipPage*)Module1.@new((uint)sizeof(CRipPage));
-            Module1.SetBridge(Module1.AllocBridgeHandle((ha*)((IntPtr)m_pRipperDlg + 592)), this);
-            Module1.SetDataModel(Module1.AllocDataModelHandle((ky*)((IntPtr)m_pRipperDlg + 596)), _dataModel);
+            Module1.SetBridge(Module1.AllocBridgeHandle((BridgeRoot*)((IntPtr)m_pRipperDlg + 592)), this);
+            Module1.SetDataModel(Module1.AllocDataModelHandle((DataModelRoot*)((IntPtr)m_pRipperDlg + 596)), _dataModel);
 
             m_pSocialRadioRipManager = (CRadioRipManager*)Module1.@new((uint)sizeof(CRadioRipManager));
-            Module1.SetBridge(Module1.AllocBridgeHandle((ha*)((IntPtr)m_pSocialRadioRipManager + 4)), this);
-            Module1.AllocActionHandle((ju*)((IntPtr)m_pSocialRadioRipManager + 40));
-            Module1.AllocActionHandle((ju*)((IntPtr)m_pSocialRadioRipManager + 44));
+            Module1.SetBridge(Module1.AllocBridgeHandle((BridgeRoot*)((IntPtr)m_pSocialRadioRipManager + 4)), this);
+            Module1.AllocActionHandle((ActionRoot*)((IntPtr)m_pSocialRadioRipManager + 40));
+            Module1.AllocActionHandle((ActionRoot*)((IntPtr)m_pSocialRadioRipManager + 44));
             Module1.RegisterActions(m_pSocialRadioRipManager);
 
             pReporter = (CReporter*)Module1.@new((uint)sizeof(CReporter));
             pObserver = (CObserver*)Module1.@new((uint)sizeof(CObserver));
 
             pRipContext = (CRippingThreadContextImpl*)Module1.@new((uint)sizeof(CRippingThreadContextImpl));
-            Module1.SetContextConfig(Module1.AllocContextConfigHandle((lj*)((IntPtr)pRipContext + 4)), new RippingContextConfig());
-            Module1.SetBusinessLogic(Module1.AllocBusinessLogicHandle((li*)((IntPtr)pRipContext + 8)), _bsLogic);
+            Module1.SetContextConfig(Module1.AllocContextConfigHandle((ContextConfigRoot*)((IntPtr)pRipContext + 4)), new RippingContextConfig());
+            Module1.SetBusinessLogic(Module1.AllocBusinessLogicHandle((RadioLogicRoot*)((IntPtr)pRipContext + 8)), _bsLogic);
 
             _bsLogic.ManagedRadioBussinessLogic = this;
             _bsLogic.RipManagerWrapper = new RipManagerWrapper(pTormeraManager, (IRippingThreadContext*)pRipContext, _bsLogic, null);

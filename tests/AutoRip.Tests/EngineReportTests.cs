@@ -70,7 +70,7 @@ public unsafe class EngineReportTests
     public void AContextWithoutLogicDropsTheGuardedReports()
     {
         CRippingThreadContextImpl* e = Context(out RadioBussinessLogic bridge);
-        Module1.SetBusinessLogic((li*)((byte*)e + 8), null);
+        Module1.SetBusinessLogic((RadioLogicRoot*)((byte*)e + 8), null);
         Module1.OnRipperStopped(e, uid, 0);
         Module1.OnRipperStarted(e, uid);
         Module1.OnContinousRippingEnd(e, Native.New<AudioCutterCore.ACStreamParams>(), uid, uid, 0, 0);

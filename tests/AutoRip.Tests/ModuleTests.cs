@@ -54,7 +54,7 @@ public unsafe class ModuleTests
         Module1.SET_CUSTOMPLAYER_PLAYINGSTATE(true);
         Assert.True(TabPlayingIconState.getIconState(ETabButtonsSelection.ETabButtonsSelection_CustomPlayer).IsVisible);
 
-        jl* licence = Native.New<jl>();
+        LicenseManagerRoot* licence = Native.New<LicenseManagerRoot>();
         var validator = new Host.FeaturesValidator();
         *(int*)licence = (int)GCHandle.ToIntPtr(GCHandle.Alloc(validator));
         Assert.Same(validator, Module1.GetLicenseManager(licence));

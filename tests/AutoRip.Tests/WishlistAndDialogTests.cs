@@ -8,7 +8,7 @@ public unsafe class WishlistAndDialogTests
     public void DownloadsOfAWishReachTheWishLogic()
     {
         CWishlist4Ripper* wishlist = Native.New<CWishlist4Ripper>();
-        Module1.SetBusinessLogic(Module1.AllocBusinessLogicHandle((lt*)((byte*)wishlist + 4)), new WishLogic());
+        Module1.SetBusinessLogic(Module1.AllocBusinessLogicHandle((WishLogicRoot*)((byte*)wishlist + 4)), new WishLogic());
         TrackChange* track = Native.New<TrackChange>();
         Module1.SetCString((ATL.af*)track, "Artist");
         Module1.SetCString((ATL.af*)((byte*)track + 4), "Title");
