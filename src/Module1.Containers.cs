@@ -1086,7 +1086,7 @@ internal partial class Module1
     }
     /// <summary>
     /// Pushes the association onto the free list at offset 16 and decrements the count at 12. When
-    /// the count reaches zero, cwf runs.
+    /// the count reaches zero, RemoveAll runs.
     /// </summary>
     internal static unsafe void FreeAssoc(hc* map, hc.CAssoc* association)
     {
@@ -1095,7 +1095,7 @@ internal partial class Module1
         *(int*)((byte*)map + 12) = *(int*)((byte*)map + 12) - 1;
         if (*(int*)((byte*)map + 12) == 0)
         {
-            cwf(map);
+            RemoveAll(map);
         }
     }
     /// <summary>

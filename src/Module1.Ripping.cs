@@ -328,13 +328,13 @@ internal unsafe partial class Module1
 	internal static unsafe void FreeAssoc(ll* @this, ll.CAssoc* pSource) {
 		// The freed association is pushed onto the free list, whose head is at offset 16, by
 		// linking it through its own offset 8. The count at offset 12 drops by one. When the count
-		// reaches zero, the map is passed to dmn.
+		// reaches zero, the map is passed to RemoveAll.
 		DestroyCString((ATL.af*)pSource);
         *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
         *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
         if (*(int*)((nint)@this + 12) == 0) {
-            dmn(@this);
+            RemoveAll(@this);
         }
 	}
 	
@@ -816,26 +816,26 @@ internal unsafe partial class Module1
 	///pSource: CAssoc*
 	internal static unsafe void FreeAssoc(lu* @this, lu.CAssoc* pSource) {
 		// Same free-list push as the other FreeAssoc overloads. When the count reaches zero, the
-		// map is passed to dqq instead.
+		// map is passed to RemoveAll.
 		DestroyCString((ATL.af*)pSource);
         *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
         *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
         if (*(int*)((nint)@this + 12) == 0) {
-            dqq(@this);
+            RemoveAll(@this);
         }
 	}
 	
 	/// Return Type: void
 	///pSource: CAssoc*
 	internal static unsafe void FreeAssoc(lv* @this, lv.CAssoc* pSource) {
-        // Same free-list push. When the count reaches zero, the map is passed to dqu.
+        // Same free-list push. When the count reaches zero, the map is passed to RemoveAll.
         DestroyCString((ATL.af*)pSource);
         *(uint*)((nint)pSource + 8) = *(uint*)((nint)@this + 16);
         *(uint*)((nint)@this + 16) = (uint)pSource;
         *(int*)((nint)@this + 12) = *(int*)((nint)@this + 12) - 1;
         if (*(int*)((nint)@this + 12) == 0) {
-            dqu(@this);
+            RemoveAll(@this);
         }
 	}
 	

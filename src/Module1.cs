@@ -270,7 +270,7 @@ internal partial class Module1
   internal static unsafe void DestroyRipPage(CRipPage* e)
   {
     Module1.eoz();
-    Module1.eoy((CResizableDialog*) e);
+    Module1.DestroyResizableDialog((CResizableDialog*) e);
     // The ripping button state is reset before the config listeners are detached.
     Module1.GetDataModel((DataModelRoot*) ((IntPtr) e + 596)).RippingButtonState = AutoRip.EnumRippingButtonState.ShowRippingButton;
     IRSConfigListener* listener = (IRSConfigListener*) null;

@@ -82,7 +82,7 @@ internal unsafe partial class Module1
         UpdateActionStatuses(manager);
     }
 
-    internal static void cwf(hc* map) => RemoveAllAssoc(map);
+    internal static void RemoveAll(hc* map) => RemoveAllAssoc(map);
 
     internal static void StartReporter(CReporter* reporter) => *(int*)((byte*)reporter + 84) = 1;
 

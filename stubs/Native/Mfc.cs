@@ -100,7 +100,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// CResizableDialog's destructor: its window goes away.
     /// </summary>
-    internal static void eoy(CResizableDialog* dialog)
+    internal static void DestroyResizableDialog(CResizableDialog* dialog)
     {
         windows.Remove(*(int*)((byte*)dialog + 32));
         *(int*)((byte*)dialog + 32) = 0;
@@ -156,7 +156,7 @@ internal unsafe partial class Module1
         fields[4] = 0;
     }
 
-    internal static void dmn(ll* map) => RemoveAllAssoc(map);
-    internal static void dqq(lu* map) => RemoveAllAssoc(map);
-    internal static void dqu(lv* map) => RemoveAllAssoc(map);
+    internal static void RemoveAll(ll* map) => RemoveAllAssoc(map);
+    internal static void RemoveAll(lu* map) => RemoveAllAssoc(map);
+    internal static void RemoveAll(lv* map) => RemoveAllAssoc(map);
 }
