@@ -137,8 +137,7 @@ internal unsafe partial class Module1
         *(int*)((nint)@this + 12) = *(int*)((nint)pSource + 12);
         AssignString((std.cj*)((nint)@this + 16), (std.cj*)((nint)pSource + 16));
         AssignString((std.cj*)((nint)@this + 40), (std.cj*)((nint)pSource + 40));
-        TrackChange* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 	
 	/// Return Type: DWORD
@@ -547,8 +546,7 @@ internal unsafe partial class Module1
         *(int*)((nint)@this + 20) = 0;
         TidyWideString(@this, false, 0u);
         MoveWideString(@this, _Right);
-        std.cs* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 	
 	/// Return Type: void
@@ -677,8 +675,7 @@ internal unsafe partial class Module1
         *(int*)((nint)@this + 96) = *(int*)((nint)pSource + 96);
         *(int*)((nint)@this + 100) = *(int*)((nint)pSource + 100);
         AssignCString((ATL.af*)((nint)@this + 104), (ATL.af*)((nint)pSource + 104));
-        BroadcastTrackBegin_Fingerprint_Event* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 	
 	/// Return Type: BroadcastTrackBeginEvent*
@@ -689,8 +686,7 @@ internal unsafe partial class Module1
         AssignCString((ATL.af*)((nint)@this + 80), (ATL.af*)((nint)pSource + 80));
         *(byte*)((nint)@this + 84) = *(byte*)((nint)pSource + 84);
         *(int*)((nint)@this + 88) = *(int*)((nint)pSource + 88);
-        BroadcastTrackBeginEvent* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 	
 	/// Return Type: BroadcastTrackEvent_Base*
@@ -708,8 +704,7 @@ internal unsafe partial class Module1
         // The position copy follows the tags, which end at offset 28, so everything up to offset
         // 32 must already be copied.
         CopyTrackPosition((BroadcastTrackPosition*)((nint)@this + 32), (BroadcastTrackPosition*)((nint)pSource + 32));
-        BroadcastTrackEvent_Base* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 	
 	/// Return Type: BroadcastTrackPosition*
@@ -722,8 +717,7 @@ internal unsafe partial class Module1
         *(long*)((nint)@this + 32) = *(long*)((nint)pSource + 32);
         *(int*)((nint)@this + 40) = *(int*)((nint)pSource + 40);
         *(int*)((nint)@this + 44) = *(int*)((nint)pSource + 44);
-        BroadcastTrackPosition* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 
 	/// Return Type: void
@@ -771,8 +765,7 @@ internal unsafe partial class Module1
         *(int*)((nint)@this + 88) = *(int*)((nint)pSource + 88);
         *(int*)((nint)@this + 96) = *(int*)((nint)pSource + 96);
         *(int*)((nint)@this + 100) = *(int*)((nint)pSource + 100);
-        BroadcastTrackEnd_Fingerprint_Event* returnTemp1 = @this;
-        return returnTemp1;
+        return @this;
 	}
 	
 	/// Return Type: void
@@ -1061,8 +1054,7 @@ internal unsafe partial class Module1
         GCHandle managedAddr = (GCHandle)nativeAddr;
         // Only the target changes, so the same handle stays stored in that.
         managedAddr.Target = logic;
-        WishLogicRoot* returnTemp1 = that;
-        return returnTemp1;
+        return that;
 	}
 
 	/// Return Type: WishLogicRoot*
@@ -1073,8 +1065,7 @@ internal unsafe partial class Module1
         // GetBusinessLogic returns null until then.
         IntPtr nativeAddr = (IntPtr)GCHandle.Alloc(null);
         *(void**)that = nativeAddr.ToPointer();
-        WishLogicRoot* returnTemp1 = that;
-        return returnTemp1;
+        return that;
 	}
 	
 	/// Return Type: int
