@@ -538,7 +538,7 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Does not test GetBusinessLogic first, so it needs the business logic to be already assigned.
+  /// Does not test the business logic for null first, so it needs it to be already assigned.
   /// </summary>
   internal static unsafe void AddFailedServer(CRippingThreadContextImpl* e, ATL.af* streamUid) => Module1.GetBusinessLogic((RadioLogicRoot*) ((IntPtr) e + 8)).AddFailedServer(new string(Module1.GetString((ATL.ah*) streamUid)));
 
